@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IStoreItem {
+	
+	void UpdateItem(UIStore store);
+}

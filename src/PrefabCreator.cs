@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PrefabCreator : MonoBehaviour {
+
+	public GameObject prefab;
+
+	// Use this for initialization
+	protected void Start () {
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RemoveObject : MonoBehaviour
+{
+	void Start ()
+	{
+		Destroy (gameObject);
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class UrlButton : MonoBehaviour 
+{
+	public string urlIos;
+	public string urlAndroid;
+
+	protected void Start()
+	{
+		useGUILayout=false;
+	}
+
+	protected void OnClick()
+	{
+		Application.OpenURL(urlAndroid);
+	}
+}
