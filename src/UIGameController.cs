@@ -182,7 +182,7 @@ public class UIGameController : MonoBehaviour {
 	private void tutorial(TutorialInfo info) {
 		bool showHint = false;
 		// A direction with no prefab of the same name in the hints array is skipped.
-		foreach(FingerGestures.SwipeDirection direction in info.directions) {
+		foreach(FingerGestures.SwipeDirection direction in info.directions ?? new FingerGestures.SwipeDirection[0]) {
 			GameObject prefab = ArrayUtils.FindByName(hints, direction.ToString());
 			if(prefab) {
 				GameObject hint = (GameObject)Instantiate(prefab);
