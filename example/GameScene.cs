@@ -1,5 +1,6 @@
 // The Game scene, built in code from the game's own components as the scene and its prefabs set them.
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -47,7 +48,9 @@ public static class GameScene {
         world.AddComponent<World>();
         world.AddComponent<PrefabCreator>().prefab = tile.gameObject;
 
+        // Just short of the first piece, so the cat enters its trigger once the HUD has started.
         var respawn = new GameObject("Respawn").transform;
+        respawn.position = new Vector3(0, 0, -1);
 
         var path = new GameObject("Path").AddComponent<Path>();
         path.tutorialArea = pieces["Tutorial"];
@@ -83,6 +86,10 @@ public static class GameScene {
 
         var sky = new GameObject("Sky");
         sky.AddComponent<Sky>();
+        var wind = sky.AddComponent<AudioSource>();
+        wind.clip = Clip("wind", 10);
+        wind.loop = true;
+        sky.AddComponent<Sfx>(); // the ambient sound follows the effects switch
         var clouds = Node("Clouds", sky.transform, 0, 30, 0);
         Look(clouds, "clouds");
         clouds.AddComponent<TextureSlider>().speed = new Vector2(0.01f, 0);
@@ -101,14 +108,14 @@ public static class GameScene {
         var text = new StringBuilder();
         Cat cat = controller.cat;
         if (cat && cat.area) {
-            text.AppendLine(string.Format("cat on {0}, turn ahead: {1}", Plain(cat.area.name), TurnAhead(cat.area)));
+            text.AppendLine(string.Format(CultureInfo.InvariantCulture, "cat on {0}, turn ahead: {1}", Plain(cat.area.name), TurnAhead(cat.area)));
             Vector3 p = cat.transform.position;
-            text.AppendLine(string.Format("motion {0} at ({1:0.0}, {2:0.0}, {3:0.0})",
+            text.AppendLine(string.Format(CultureInfo.InvariantCulture, "motion {0} at ({1:0.0}, {2:0.0}, {3:0.0})",
                 cat.CurrentMotion ? Plain(cat.CurrentMotion.name) : "none", p.x, p.y, p.z));
         } else {
             text.AppendLine(cat ? "cat starting" : "cat down");
         }
-        text.Append(string.Format("distance {0:0} m, points {1}, lives {2}", controller.Distance, controller.Points, controller.lifeCount));
+        text.Append(string.Format(CultureInfo.InvariantCulture, "distance {0:0} m, points {1}, lives {2}", controller.Distance, controller.Points, controller.lifeCount));
         return text.ToString();
     }
 
@@ -262,8 +269,9 @@ public static class GameScene {
         go.layer = Consts.CatLayer;
         var t = go.transform;
         var animation = go.AddComponent<Animation>();
-        AddClips(animation, WrapMode.Once, 0.5f, "run", "jump", "fly", "bounce", "hitchLeft", "hitchRight", "slideEnd");
-        AddClips(animation, WrapMode.Once, 0.25f, "slide");
+        AddClips(animation, WrapMode.Once, 0.5f, "run", "jump", "fly", "bounce", "hitchLeft", "hitchRight");
+        AddClips(animation, WrapMode.Once, 0.1f, "slide");
+        AddClips(animation, WrapMode.Once, 0.2f, "slideEnd");
         AddClips(animation, WrapMode.Loop, 1f, "walkByLine", "walkSpeed");
         AddClips(animation, WrapMode.PingPong, 1f, "yl", "yr", "xup", "xdown", "tilt90L", "tilt90R", "zl", "zr", "tailL", "tailR");
         var body = go.AddComponent<BoxCollider>();
@@ -447,6 +455,8 @@ public static class GameScene {
         animation.clip = AddClips(animation, WrapMode.Once, 1f, "swing");
         sign.AddComponent<Sign>();
         Node("EditorMarker", t, 0, 1, 0).AddComponent<RemoveObject>();
+        // Wave bobs around the world position it starts at: only the first piece never rises.
+        Look(Node("Balloon", t, 2.5f, 2, 3), "balloon").AddComponent<Wave>();
         area.decorations = new[] { House(t, -3, 4), House(t, 3, 4) };
     }
 
@@ -461,8 +471,6 @@ public static class GameScene {
         area.hasBonuses = true;
         var t = area.transform;
         Obstacle(t, 5.5f);
-        var balloon = Look(Node("Balloon", t, 2.5f, 2, 3), "balloon");
-        balloon.AddComponent<Wave>();
         var door = Look(Node("Door", t, -1.4f, 0, 6.5f), "door");
         AddClips(door.AddComponent<Animation>(), WrapMode.Once, 0.5f, "open");
         door.AddComponent<ActivateAnimation>().clipName = "open";
@@ -501,6 +509,7 @@ public static class GameScene {
         flag.AddComponent<RandomAnimation>();
         var mill = Look(Node("Windmill", t, -3, 0, 3), "mill");
         Look(Node("Blades", mill.transform, 0, 3, 0.5f), "blades").AddComponent<Rotation>().localVelocity = new Vector3(0, 0, 90);
+        MakeTree(t, -2.2f, 6.5f);
         area.decorations = new[] { mill.transform, House(t, 3, 5) };
     }
 
@@ -522,15 +531,9 @@ public static class GameScene {
     static void LinePiece() {
         var area = Piece("Line", 8, true);
         area.defaultAction = "line";
-        var t = area.transform;
-        GameObject rope = null;
-        foreach (Transform child in t) {
-            if (child.name == "Ground") {
-                rope = child.gameObject;
-            }
-        }
-        var cube = rope.AddComponent<SupportCube>();
-        cube.emitter = Node("Chips", rope.transform, 0, 0, 0).AddComponent<ParticleEmitter>();
+        Transform rope = area.transform.Find("Ground");
+        var cube = rope.gameObject.AddComponent<SupportCube>();
+        cube.emitter = Node("Chips", rope, 0, 0, 0).AddComponent<ParticleEmitter>();
         cube.clip = Clip("creak");
     }
 
@@ -560,7 +563,7 @@ public static class GameScene {
         var go = Node("Tree", parent, x, 0, z);
         go.layer = Consts.VisualLayer;
         go.transform.localRotation = Quaternion.Euler(-90, 0, 0);
-        go.AddComponent<Renderer>().sharedMaterials = new[] { Mat("bark"), Mat("leaves") };
+        go.AddComponent<MeshRenderer>().sharedMaterials = new[] { Mat("bark"), Mat("leaves") };
         go.AddComponent<Tree>().materials = new[] { Mat("leavesSpring"), Mat("leavesAutumn") };
         Box(go, new Vector3(0, 0, 1.5f), new Vector3(0.6f, 0.6f, 3), false);
         var far = Look(Node("TreeFar", go.transform, 0, 0, 0), "treeFar");
@@ -593,7 +596,7 @@ public static class GameScene {
     }
 
     static GameObject Look(GameObject go, string material) {
-        go.AddComponent<Renderer>().sharedMaterial = Mat(material);
+        go.AddComponent<MeshRenderer>().sharedMaterial = Mat(material);
         return go;
     }
 

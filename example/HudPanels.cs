@@ -123,7 +123,7 @@ public static class HudPanels {
         var arrow = Node("Arrow", go.transform, 0, 0);
         var material = new Material();
         material.name = "arrow" + direction;
-        arrow.AddComponent<Renderer>().sharedMaterial = material;
+        arrow.AddComponent<MeshRenderer>().sharedMaterial = material;
         var hint = Fade(go, 1);
         hint.startOffset = way * -0.1f;
         hint.finishOffset = way * 0.1f;

@@ -26,7 +26,7 @@ public static class VideoScene {
         look.frames = new LookAt.CameraInfo[3];
         for (int i = 0; i < look.frames.Length; i++) {
             var page = Node("Page" + (i + 1), rig.transform, i * 4, 0, 0);
-            page.AddComponent<Renderer>().sharedMaterial = Page(i + 1);
+            page.AddComponent<MeshRenderer>().sharedMaterial = Page(i + 1);
             var info = new LookAt.CameraInfo();
             info.startTime = i * ClipLength / look.frames.Length;
             info.target = page.transform;

@@ -84,6 +84,8 @@ public class Social : MonoBehaviour
 				meName=hash["name"].ToString();
 				getAppAccessToken((res)=>
 				{
+					if (res!=null)
+						registerAchieves();
 					if (Social.logedIn!=null)
 						Social.logedIn(this,EventArgs.Empty);
 				});

@@ -78,6 +78,7 @@ public class UI : MonoBehaviour {
         Messenger<Controller>.AddListener("ControllerFail", controllerFail);
         Messenger<Controller>.AddListener("ControllerFinish", controllerFinish);
         Messenger<string>.AddListener("Hint", Hint);
+        Messenger<string>.AddListener("notification", notification);
         Messenger.AddListener("GameStart", gameStart);
         Messenger.AddListener("OnMainMenu", onMainMenu);
         Messenger.AddListener("OnGameFinish", onFinish);
@@ -92,6 +93,7 @@ public class UI : MonoBehaviour {
         Messenger<Controller>.RemoveListener("ControllerFail", controllerFail);
         Messenger<Controller>.RemoveListener("ControllerFinish", controllerFinish);
         Messenger<string>.RemoveListener("Hint", Hint);
+        Messenger<string>.RemoveListener("notification", notification);
         Messenger.RemoveListener("GameStart", gameStart);
         Messenger.RemoveListener("OnMainMenu", onMainMenu);
         Messenger.RemoveListener("OnGameFinish", onFinish);
@@ -181,6 +183,9 @@ public class UI : MonoBehaviour {
 
     public void Hint(string message) {
 
+    }
+    private void notification(string text) {
+        Message(string.Empty, text, null);
     }
 
     private void controllerStart(Controller controller) {

@@ -73,9 +73,9 @@ public class UIStoreItemCat : MonoBehaviour, IStoreItem
 			Sfx.PlayClipAtPoint(buyClip,Vector3.zero);
 			
 			PlayerPrefs.Save();
+			App.instance.selectedCat=info;
 			ComponentUtils.GetParentComponent<UIStore>(this).UpdateItems();
 
-			App.instance.selectedCat=info;
 
 
 			Google.analytics.logEventAction("Store Buy "+info.title+" "+info.price);
