@@ -48,9 +48,9 @@ public static class MenuScene {
         app.storeItems[3].GetComponent<Life>().effect = new[] { Make.Clip("lifeOn") };
 
         app.inappItems = new[] {
-            Pack("Coins1000", "1,000 coins", 0.99f, 1000, "com.quaravo.thecatch.coins1000"),
-            Pack("Coins5000", "5,000 coins", 2.99f, 5000, "com.quaravo.thecatch.coins5000"),
-            Pack("Coins15000", "15,000 coins", 6.99f, 15000, "com.quaravo.thecatch.coins15000"),
+            Pack("Coins1000", "1,000 coins", 0.99f, 1000, "com.example.runner.coins1000"),
+            Pack("Coins5000", "5,000 coins", 2.99f, 5000, "com.example.runner.coins5000"),
+            Pack("Coins15000", "15,000 coins", 6.99f, 15000, "com.example.runner.coins15000"),
             Pack("FreeCoins", "Free coins", 0, 0, "freecoins"),
         };
 
@@ -69,7 +69,7 @@ public static class MenuScene {
         app.achivements = new[] { run500, run1000, run2000, fish50, fish150, golden };
 
         app.gameItems = new[] {
-            Game("SkyRush", "Sky Rush", "Fly through the clouds", "com.quaravo.skyrush"),
+            Game("SkyRush", "Sky Rush", "Fly through the clouds", "com.example.skyrush"),
             Game("MoreGames", "More games", "Our games for every phone", "0"),
         };
 
@@ -189,13 +189,13 @@ public static class MenuScene {
         Make.Button(games.transform, "Back", "Back");
 
         info.target = menu.gameObject;
-        Title(info, "The Catch: run, jump and slide to get away from the crow.");
-        Link(info, "Site", "Our site", "http://www.quaravo.com");
-        Link(info, "Page", "Facebook page", "https://www.facebook.com/Quaravo");
+        Title(info, "Run, jump and slide to get away from the crow.");
+        Link(info, "Site", "Our site", "http://www.example.com");
+        Link(info, "Page", "Facebook page", "https://www.facebook.com/");
         Make.Button(info.transform, "Back", "Back");
 
         rate.main = menu;
-        Title(rate, "Do you like The Catch? Please rate it!");
+        Title(rate, "Do you like the game? Please rate it!");
         Make.Button(rate.transform, "RateNow", "Rate now");
         Make.Button(rate.transform, "AskMeLater", "Ask me later");
         Make.Button(rate.transform, "NoThanks", "No, thanks");
@@ -245,7 +245,7 @@ public static class MenuScene {
         menu.scores = scores;
         menu.store = store;
         menu.inappStore = inapp;
-        Title(menu, "The Catch");
+        Title(menu, "Cat run");
         menu.moneys = Moneys(menu);
         Make.Button(t, "Play", "Play");
         Make.Button(t, "Shop", "Shop");

@@ -242,7 +242,7 @@ public class MenuTests : GameTest {
         Assert.Equal("50", Text("UI/InappStore/Moneys"));
 
         Press("UI/InappStore/Grid/Item000", "Buy");
-        Assert.True(Logged("billing: purchaseProduct com.quaravo.thecatch.coins1000"));
+        Assert.True(Logged("billing: purchaseProduct com.example.runner.coins1000"));
         Assert.Equal("Message", Panel());
         Assert.Equal("1,000 coins. Purchase failed.", Text("UI/Message/Text"));
         Assert.Equal(50, App.Moneys);
@@ -383,7 +383,7 @@ public class MenuTests : GameTest {
         Press("UI/MainMenu", "Like");
         Assert.Equal(300, App.Moneys);
         Assert.Equal("300", Text("UI/MainMenu/Moneys"));
-        Assert.True(Logged("open url: https://www.facebook.com/Quaravo"));
+        Assert.True(Logged("open url: https://www.facebook.com/"));
         Run("frames 31");
         Assert.False(Shown("UI/MainMenu/Like"));
 
@@ -424,14 +424,14 @@ public class MenuTests : GameTest {
         Assert.Equal("Sky Rush", Text("UI/Games/Table/GameItem(Clone)/Title"));
         Assert.Equal("More games", Text("UI/Games/Table/GameItem(Clone)[1]/Title"));
         Press("UI/Games/Table/GameItem(Clone)", "GoTo");
-        Assert.True(Logged("open url: market://details?id=com.quaravo.skyrush"));
+        Assert.True(Logged("open url: market://details?id=com.example.skyrush"));
         Run("key Escape");
         Assert.Equal("MainMenu", Panel());
 
         Press("UI/MainMenu/Info", "OnClick");
         Assert.Equal("Info", Panel());
         Press("UI/Info/Site", "OnClick");
-        Assert.True(Logged("open url: http://www.quaravo.com"));
+        Assert.True(Logged("open url: http://www.example.com"));
         Press("UI/Info", "Back");
         Assert.Equal("MainMenu", Panel());
 
@@ -520,7 +520,7 @@ public class MenuTests : GameTest {
     public void BillingAnswersReachOnlyTheirPack() {
         LaunchToMenu("moneys", 10);
         Press("UI/MainMenu", "GetMoreCoins");
-        Messenger<string>.Invoke("purchaseCanceled", "com.quaravo.thecatch.coins5000");
+        Messenger<string>.Invoke("purchaseCanceled", "com.example.runner.coins5000");
         Assert.Equal("5,000 coins. Purchase canceled.", Text("UI/Message/Text"));
         Press("UI/Message", "Ok");
         Messenger<string>.Invoke("purchaseSucceeded", "com.other.product");

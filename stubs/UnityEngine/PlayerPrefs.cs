@@ -40,11 +40,6 @@ namespace UnityEngine
             values[key] = value ?? "";
         }
 
-        public static void DeleteAll()
-        {
-            values.Clear();
-        }
-
         public static void Save()
         {
             if (file == null)
