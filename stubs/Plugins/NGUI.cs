@@ -39,32 +39,8 @@ public class UIGrid : MonoBehaviour {
     public bool sorted = true;
 
     public void Reposition() {
-        NGUILayout.Arrange(transform, maxPerLine, cellWidth, cellHeight, sorted);
-    }
-}
-
-public class UITable : MonoBehaviour {
-    public int maxPerLine;
-    public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public bool sorted = true;
-
-    public void Reposition() {
-        NGUILayout.Arrange(transform, maxPerLine, cellWidth, cellHeight, sorted);
-    }
-}
-
-public static class NGUITools {
-    public static void SetActive(GameObject go, bool state) {
-        if (go != null)
-            go.SetActiveRecursively(state);
-    }
-}
-
-static class NGUILayout {
-    public static void Arrange(Transform parent, int maxPerLine, float cellWidth, float cellHeight, bool sorted) {
         List<Transform> children = new List<Transform>();
-        foreach (Transform child in parent) {
+        foreach (Transform child in transform) {
             if (child.gameObject.active)
                 children.Add(child);
         }
@@ -87,5 +63,16 @@ static class NGUILayout {
                 y++;
             }
         }
+    }
+}
+
+// Laid out as a grid.
+public class UITable : UIGrid {
+}
+
+public static class NGUITools {
+    public static void SetActive(GameObject go, bool state) {
+        if (go != null)
+            go.SetActiveRecursively(state);
     }
 }
