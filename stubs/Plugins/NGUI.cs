@@ -29,14 +29,13 @@ public class UICheckbox : MonoBehaviour {
     public bool isChecked = true;
 }
 
-// Reposition puts the active children, in name order while sorted is on (else in child order),
-// cellWidth apart along x and cellHeight apart down y, maxPerLine to a row: 0 keeps them in one
-// row, 1 makes one column. Each child keeps its z.
+// Reposition puts the active children, in name order, cellWidth apart along x and cellHeight
+// apart down y, maxPerLine to a row: 0 keeps them in one row, 1 makes one column. Each child
+// keeps its z.
 public class UIGrid : MonoBehaviour {
     public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    public bool sorted = true;
 
     public void Reposition() {
         List<Transform> children = new List<Transform>();
@@ -44,14 +43,12 @@ public class UIGrid : MonoBehaviour {
             if (child.gameObject.active)
                 children.Add(child);
         }
-        if (sorted) {
-            // Stable: children with the same name keep their child order.
-            List<Transform> order = new List<Transform>(children);
-            children.Sort((a, b) => {
-                int byName = string.CompareOrdinal(a.name, b.name);
-                return byName != 0 ? byName : order.IndexOf(a).CompareTo(order.IndexOf(b));
-            });
-        }
+        // Stable: children with the same name keep their child order.
+        List<Transform> order = new List<Transform>(children);
+        children.Sort((a, b) => {
+            int byName = string.CompareOrdinal(a.name, b.name);
+            return byName != 0 ? byName : order.IndexOf(a).CompareTo(order.IndexOf(b));
+        });
 
         int x = 0;
         int y = 0;
