@@ -6,7 +6,6 @@ using UnityEngine;
 
 public class UILabel : MonoBehaviour {
     public string text = "";
-    public Color color = Color.white;
 }
 
 public class UISprite : MonoBehaviour {

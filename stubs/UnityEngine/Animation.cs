@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         Default = 0,
         Once = 1,
-        Clamp = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8,
@@ -26,10 +25,6 @@ namespace UnityEngine
     {
         [SerializeField] float clipLength;
         public WrapMode wrapMode = WrapMode.Default;
-
-        public AnimationClip()
-        {
-        }
 
         public AnimationClip(string name, float length, WrapMode wrapMode)
         {
@@ -73,7 +68,6 @@ namespace UnityEngine
         }
 
         public string name { get { return stateName; } }
-        public AnimationClip clip { get { return stateClip; } }
         public float length { get { return stateClip ? stateClip.length : 0f; } }
 
         // Seconds into the clip. A looping state's time keeps growing (normalizedTime counts the
@@ -262,7 +256,7 @@ namespace UnityEngine
         }
 
         // Fades the state in over fadeLength seconds while the others in its layer fade out.
-        public void CrossFade(string name, float fadeLength = 0.3f)
+        public void CrossFade(string name, float fadeLength)
         {
             AnimationState state = Find(name);
             if (state == null)
@@ -306,13 +300,6 @@ namespace UnityEngine
                 state.Start();
             else
                 queue.Add(name);
-        }
-
-        public void Stop()
-        {
-            queue.Clear();
-            foreach (AnimationState s in States())
-                s.Halt();
         }
 
         public void Stop(string name)

@@ -30,25 +30,13 @@ namespace UnityEngine
         [SerializeField]
         Keyframe[] m_Keys = new Keyframe[0];
 
-        public AnimationCurve() { }
-
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        /// <summary>A copy of the keys; setting stores a sorted copy.</summary>
-        public Keyframe[] keys
+        /// <summary>Stores a copy of the keys, sorted by time.</summary>
+        public AnimationCurve(params Keyframe[] keys)
         {
-            get { return (Keyframe[])m_Keys.Clone(); }
-            set
-            {
-                Keyframe[] copy = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                Array.Sort(copy, (a, b) => a.time.CompareTo(b.time));
-                m_Keys = copy;
-            }
+            Keyframe[] copy = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+            Array.Sort(copy, (a, b) => a.time.CompareTo(b.time));
+            m_Keys = copy;
         }
-
-        public int length { get { return m_Keys == null ? 0 : m_Keys.Length; } }
-
-        public Keyframe this[int index] { get { return m_Keys[index]; } }
 
         /// <summary>
         /// The curve's value at time: the first key's value before it, the last key's after it, and

@@ -1,6 +1,5 @@
-// Stand-in for Unity's Application: LoadLevel (by name or index, done at the end of the frame),
-// loadedLevel, loadedLevelName, OpenURL and Quit (logged; Quit sets Host.QuitRequested) and
-// targetFrameRate.
+// Stand-in for Unity's Application: LoadLevel (by name, done at the end of the frame),
+// loadedLevelName, OpenURL and Quit (logged; Quit sets Host.QuitRequested) and targetFrameRate.
 namespace UnityEngine
 {
     public static class Application
@@ -14,11 +13,6 @@ namespace UnityEngine
             set { _targetFrameRate = value; }
         }
 
-        public static int loadedLevel
-        {
-            get { return Engine.loadedLevel; }
-        }
-
         public static string loadedLevelName
         {
             get { return Engine.loadedLevelName; }
@@ -27,11 +21,6 @@ namespace UnityEngine
         public static void LoadLevel(string name)
         {
             Engine.RequestLoad(name);
-        }
-
-        public static void LoadLevel(int index)
-        {
-            Engine.RequestLoad(index);
         }
 
         public static void OpenURL(string url)

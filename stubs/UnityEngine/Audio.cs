@@ -1,5 +1,5 @@
 // Stand-in for Unity's audio (AudioClip, AudioSource, AudioListener): nothing is heard; a clip that
-// starts playing is logged as "sound: <clip name>" and plays for its length in game time.
+// starts playing is logged as "sound: <clip name>".
 using System;
 
 namespace UnityEngine
@@ -28,9 +28,6 @@ namespace UnityEngine
         public bool playOnAwake = true;
         [SerializeField] float sourceVolume = 1f;
 
-        bool playing;
-        float startTime;
-
         // 0 to 1.
         public float volume
         {
@@ -38,30 +35,12 @@ namespace UnityEngine
             set { sourceVolume = Math.Max(0f, Math.Min(1f, value)); }
         }
 
-        // Plays while its object is active and it is enabled, for the clip's length unless it loops.
-        public bool isPlaying
-        {
-            get
-            {
-                if (!playing || !enabled || (object)gameObject == null || !gameObject.active || clip == null)
-                    return false;
-                return loop || Time.time - startTime < clip.length;
-            }
-        }
-
-        // Starts the clip from its beginning; a disabled source or one without a clip plays nothing.
+        // Logs the clip; a disabled source, one on an inactive object or one without a clip plays nothing.
         public void Play()
         {
             if (clip == null || !enabled || !gameObject.active)
                 return;
-            playing = true;
-            startTime = Time.time;
             Debug.Log("sound: " + clip.name);
-        }
-
-        public void Stop()
-        {
-            playing = false;
         }
 
         // A new source (or one switched on again) with playOnAwake plays its clip.
@@ -71,13 +50,8 @@ namespace UnityEngine
                 Play();
         }
 
-        internal override void EngineDisable()
-        {
-            playing = false;
-        }
-
         // Plays the clip once at that point in the world.
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
         {
             if (clip == null)
                 return;

@@ -91,11 +91,6 @@ namespace UnityEngine
             owner.SendMessage(methodName, options);
         }
 
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, value, options);
-        }
-
         public void SendMessageUpwards(string methodName, SendMessageOptions options)
         {
             owner.SendMessageUpwards(methodName, options);

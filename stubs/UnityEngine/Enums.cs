@@ -2,32 +2,22 @@
 // struct, and the UnityEngine.SocialPlatforms namespace (empty here: nothing in it is used).
 namespace UnityEngine
 {
-    // Unity's key codes (the values are Unity's).
+    // The keys the game reads (the values are Unity's).
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow = 273,
         DownArrow = 274,
         RightArrow = 275,
         LeftArrow = 276,
-        Menu = 319,
-        Mouse0 = 323,
     }
 
     public enum TouchPhase
     {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Began = 0,
+        Moved = 1,
+        Ended = 3,
+        Canceled = 4
     }
 
     public enum SendMessageOptions
@@ -44,12 +34,12 @@ namespace UnityEngine
         Acceleration = 5
     }
 
-    // One finger on the screen; the host fills these in for Input.touches.
+    // One finger on the screen (Input.touches has none).
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
+        public int fingerId { get; }
+        public Vector2 position { get; }
+        public TouchPhase phase { get; }
     }
 }
 

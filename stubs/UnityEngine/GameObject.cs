@@ -1,6 +1,6 @@
 // Stand-in for Unity's GameObject (3.x): name, layer, tag, isStatic, the object's own active flag,
-// SetActiveRecursively, AddComponent, GetComponent(s), SendMessage(Upwards), Find and the component
-// shortcuts.
+// SetActiveRecursively, AddComponent, GetComponent(s), SendMessage(Upwards), Find and the animation
+// shortcut.
 using System;
 using System.Collections.Generic;
 
@@ -193,11 +193,6 @@ namespace UnityEngine
         }
 
         public Animation animation { get { return GetComponent<Animation>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
 
         // ---- messages ----
 

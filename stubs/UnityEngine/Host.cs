@@ -12,7 +12,6 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
 
         static bool echo = true;
-        static Touch[] touches = new Touch[0];
 
         // Echo the Log lines to the console (default true).
         public static bool Echo
@@ -34,20 +33,12 @@ namespace UnityEngine
         // Input.acceleration.
         public static Vector3 Acceleration { get; set; }
 
-        // Input.touches (empty by default).
-        public static Touch[] Touches
-        {
-            get { return touches; }
-            set { touches = value ?? new Touch[0]; }
-        }
-
         // A clean engine: every object destroyed (OnDisable/OnDestroy sent), scenes and resources
         // forgotten, time, input, prefs, log and quit flag back to the start, Random seeded with 0.
         public static void Reset()
         {
             Engine.Reset();
             Acceleration = Vector3.zero;
-            touches = new Touch[0];
             Log.Clear();
             Errors.Clear();
             QuitRequested = false;

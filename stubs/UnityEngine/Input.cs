@@ -1,5 +1,6 @@
-// Stand-in for Unity's Input: keys, mouse button 0 and position, touches and acceleration as the
-// host sets them; the Down/Up forms come from the change between this frame and the last.
+// Stand-in for Unity's Input: keys, mouse button 0 and position and acceleration as the host sets
+// them (no touches: the screen is not touched); the Down/Up forms come from the change between this
+// frame and the last.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -44,7 +45,7 @@ namespace UnityEngine
 
         public static Touch[] touches
         {
-            get { return (Touch[])Host.Touches.Clone(); }
+            get { return new Touch[0]; }
         }
 
         public static Vector3 acceleration

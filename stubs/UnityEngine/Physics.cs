@@ -21,9 +21,9 @@ namespace UnityEngine
             _collider = collider;
         }
 
-        public Vector3 point { get { return _point; } set { _point = value; } }
-        public Vector3 normal { get { return _normal; } set { _normal = value; } }
-        public float distance { get { return _distance; } set { _distance = value; } }
+        public Vector3 point { get { return _point; } }
+        public Vector3 normal { get { return _normal; } }
+        public float distance { get { return _distance; } }
         public Collider collider { get { return _collider; } }
     }
 
@@ -42,8 +42,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);   // all but "Ignore Raycast"
-
         public static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         static readonly bool[,] ignored = new bool[32, 32];
@@ -58,17 +56,12 @@ namespace UnityEngine
 
         // ---- ray tests ----
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
         {
             return Cast(ray, 0f, out hitInfo, distance, layerMask);
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
             Vector3 dir = ray.direction;
@@ -86,14 +79,14 @@ namespace UnityEngine
         }
 
         // A sphere of that radius swept along the ray; the hit point is on the collider's surface.
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance, int layerMask)
         {
             return Cast(ray, radius, out hitInfo, distance, layerMask);
         }
 
         // Keeps contacts and triggers between two layers from happening (both ways), as the
         // project's collision matrix does. Ray tests are not affected.
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
             if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
                 throw new ArgumentException("Layer numbers must be between 0 and 31");

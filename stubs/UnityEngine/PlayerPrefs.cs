@@ -1,5 +1,5 @@
-// Stand-in for Unity's PlayerPrefs: ints, floats and strings by key, in memory; Save writes them to
-// the file the host names (Host.PrefsFile), one "type<TAB>key<TAB>value" line each.
+// Stand-in for Unity's PlayerPrefs: ints and strings by key, in memory; Save writes them to the
+// file the host names (Host.PrefsFile), one "type<TAB>key<TAB>value" line each.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -50,9 +50,8 @@ namespace UnityEngine
             foreach (string key in keys)
             {
                 object v = values[key];
-                string type = v is int ? "int" : v is float ? "float" : "string";
-                string value = v is float ? ((float)v).ToString("R", CultureInfo.InvariantCulture)
-                    : v is int ? ((int)v).ToString(CultureInfo.InvariantCulture) : (string)v;
+                string type = v is int ? "int" : "string";
+                string value = v is int ? ((int)v).ToString(CultureInfo.InvariantCulture) : (string)v;
                 text.Append(type).Append('\t').Append(Escape(key)).Append('\t').Append(Escape(value)).Append('\n');
             }
             try
@@ -80,11 +79,8 @@ namespace UnityEngine
                 string key = Unescape(parts[1]);
                 string value = Unescape(parts[2]);
                 int i;
-                float f;
                 if (parts[0] == "int" && int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
                     values[key] = i;
-                else if (parts[0] == "float" && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
-                    values[key] = f;
                 else if (parts[0] == "string")
                     values[key] = value;
             }

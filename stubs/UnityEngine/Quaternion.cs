@@ -70,7 +70,6 @@ namespace UnityEngine
                 const double toDegrees = 180.0 / Math.PI;
                 return new Vector3(To360((float)(ex * toDegrees)), To360((float)(ey * toDegrees)), To360((float)(ez * toDegrees)));
             }
-            set { this = Euler(value); }
         }
 
         static float To360(float degrees)
@@ -202,13 +201,7 @@ namespace UnityEngine
                 v.z + q.w * tz + (q.x * ty - q.y * tx));
         }
 
-        /// <summary>Same rotation (within a small tolerance), as in Unity.</summary>
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 1f - 1e-6f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
         public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
-        public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 
         public override string ToString()
         {

@@ -1,6 +1,4 @@
 // Stand-in for Unity's Ray: a half line from origin along a normalized direction.
-using System;
-
 namespace UnityEngine
 {
     public struct Ray
@@ -17,22 +15,15 @@ namespace UnityEngine
         public Vector3 origin
         {
             get { return _origin; }
-            set { _origin = value; }
         }
 
         /// <summary>Always of length 1 (or zero for a zero direction).</summary>
         public Vector3 direction
         {
             get { return _direction; }
-            set { _direction = value.normalized; }
         }
 
         /// <summary>The point distance units along the ray.</summary>
         public Vector3 GetPoint(float distance) { return _origin + _direction * distance; }
-
-        public override string ToString()
-        {
-            return string.Format("Origin: {0}, Dir: {1}", _origin, _direction);
-        }
     }
 }

@@ -8,29 +8,13 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        [SerializeField] int textureWidth;
-        [SerializeField] int textureHeight;
-
-        public int width
-        {
-            get { return textureWidth; }
-            set { textureWidth = value; }
-        }
-
-        public int height
-        {
-            get { return textureHeight; }
-            set { textureHeight = value; }
-        }
     }
 
-    // A blank placeholder picture of that size.
+    // A blank placeholder picture; nothing reads its size, so it is not kept.
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
     }
 
@@ -82,7 +66,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         [SerializeField] Material[] rendererMaterials = new Material[0];
 
         // Whether the first material is this renderer's own copy.
@@ -206,27 +189,19 @@ namespace UnityEngine
     {
         public bool emit = true;
 
-        // Particles sent out by Emit calls so far.
-        internal int emitted;
-
         public void Emit()
         {
-            emitted += 1;
         }
 
         public void Emit(int count)
         {
-            emitted += Math.Max(0, count);
         }
     }
 
     public class ParticleSystem : Component
     {
-        internal bool playing;
-
         public void Play()
         {
-            playing = true;
         }
     }
 

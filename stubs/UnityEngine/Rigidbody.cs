@@ -29,7 +29,7 @@ namespace UnityEngine
         }
 
         // The torque turns through the inertia tensor (in the body's own axes) into spin.
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        public void AddTorque(Vector3 torque, ForceMode mode)
         {
             Vector3 change;
             if (mode == ForceMode.VelocityChange)

@@ -94,11 +94,6 @@ namespace UnityEngine
             }
         }
 
-        internal Matrix4x4 worldToLocalMatrix
-        {
-            get { return localToWorldMatrix.inverse; }
-        }
-
         // ---- conversions ----
 
         public Vector3 TransformPoint(Vector3 position)
@@ -150,17 +145,6 @@ namespace UnityEngine
         {
             get { return parentTransform; }
             set { SetParent(value, true); }
-        }
-
-        internal Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while ((object)t.parentTransform != null)
-                    t = t.parentTransform;
-                return t;
-            }
         }
 
         internal void SetParent(Transform newParent, bool keepWorldPose)
