@@ -73,24 +73,24 @@ public static class GameScene {
         controller.respawn = respawn;
         controller.path = path;
         controller.cameraTransform = cam.transform;
-        controller.music = Clip("gameMusic", 60);
-        controller.failMusic = Clip("failMusic", 20);
-        controller.finishClip = Clip("finish");
+        controller.music = Make.Clip("gameMusic", 60);
+        controller.failMusic = Make.Clip("failMusic", 20);
+        controller.finishClip = Make.Clip("finish");
         controller.lifeItem = lifeItem;
         controller.lifeEffect = puff;
 
         var land = new GameObject("Land").AddComponent<Land>();
-        land.materials = new[] { Mat("grass"), Mat("field"), Mat("meadow") };
+        land.materials = new[] { Make.Mat("grass"), Make.Mat("field"), Make.Mat("meadow") };
         land.primitive = tile;
         land.houses = new[] { house.transform };
 
         var sky = new GameObject("Sky");
         sky.AddComponent<Sky>();
         var wind = sky.AddComponent<AudioSource>();
-        wind.clip = Clip("wind", 10);
+        wind.clip = Make.Clip("wind", 10);
         wind.loop = true;
         sky.AddComponent<Sfx>(); // the ambient sound follows the effects switch
-        var clouds = Node("Clouds", sky.transform, 0, 30, 0);
+        var clouds = Make.Node("Clouds", sky.transform, new Vector3(0, 30, 0));
         Look(clouds, "clouds");
         clouds.AddComponent<TextureSlider>().speed = new Vector2(0.01f, 0);
 
@@ -174,12 +174,12 @@ public static class GameScene {
         pieces.Clear();
         motions = MotionPrefabs();
         crow = MakeCrow();
-        tile = Asset(Look(new GameObject("Tile"), "grass")).transform;
-        house = Asset(Look(new GameObject("House"), "walls"));
+        tile = Make.Prefab(Look(new GameObject("Tile"), "grass")).transform;
+        house = Make.Prefab(Look(new GameObject("House"), "walls"));
         puff = Effect("Puff");
         bonuses = new[] { MakeBonus("Fish", "fish", 10, null) };
         rareBonuses = new[] { MakeBonus("GoldenFish", "goldfish", 50, "Golden fish!") };
-        activator = Asset(new GameObject("ItemActivator")).AddComponent<ItemActivator>();
+        activator = Make.Prefab(new GameObject("ItemActivator")).AddComponent<ItemActivator>();
         activator.explosion = puff;
         lifeItem = Item<Life>("Life", 1, 1);
         items = new[] { Item<Shield>("Shield", 5, 2), Item<Magnet>("Magnet", 5, 2), Item<SuperPower>("SuperPower", 4, 2), lifeItem };
@@ -189,7 +189,7 @@ public static class GameScene {
         }
         SuperPower power = items[2].GetComponent<SuperPower>();
         if (!power.effect) {
-            power.effect = Clip("rocketOn");
+            power.effect = Make.Clip("rocketOn");
         }
         Life life = lifeItem.GetComponent<Life>();
         if (life.effect == null || life.effect.Length == 0) {
@@ -210,16 +210,6 @@ public static class GameScene {
         CatPrefab("Cat");
     }
 
-    static T Asset<T>(T component) where T : Component {
-        Host.MarkAsset(component.gameObject);
-        return component;
-    }
-
-    static GameObject Asset(GameObject go) {
-        Host.MarkAsset(go);
-        return go;
-    }
-
     static MotionBase[] MotionPrefabs() {
         var flat = AnimationCurve.Linear(0, 0, 1, 0);
         var hop = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 0.8f), new Keyframe(1, 0));
@@ -228,30 +218,30 @@ public static class GameScene {
             MakeMotion("Jump", "jump", 0.7f, hop),
             MakeMotion("Fly", "fly", 0.5f, flat),
         };
-        var slide = Asset(new GameObject("Slide").AddComponent<Slide>());
+        var slide = Make.Prefab(new GameObject("Slide").AddComponent<Slide>());
         slide.positionCurve = AnimationCurve.Linear(0, 0, 1, 1);
         list.Add(slide);
-        var hitch = Asset(new GameObject("Hitch").AddComponent<Hitch>());
+        var hitch = Make.Prefab(new GameObject("Hitch").AddComponent<Hitch>());
         hitch.motionTime = 0.6f;
         hitch.positionCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
         hitch.hits = Clips("stumble");
         list.Add(hitch);
-        var bounce = Asset(new GameObject("Bounce").AddComponent<Bounce>());
+        var bounce = Make.Prefab(new GameObject("Bounce").AddComponent<Bounce>());
         bounce.motionTime = 0.6f;
         bounce.positionCurve = AnimationCurve.EaseInOut(0, 0, 1, 1);
         bounce.hits = Clips("bump");
         list.Add(bounce);
-        var line = Asset(new GameObject("Line").AddComponent<Line>());
+        var line = Make.Prefab(new GameObject("Line").AddComponent<Line>());
         line.isContinious = true;
         list.Add(line);
-        list.Add(Asset(new GameObject("Walk").AddComponent<Walk>()));
+        list.Add(Make.Prefab(new GameObject("Walk").AddComponent<Walk>()));
         return list.ToArray();
     }
 
     static Motion MakeMotion(string name, string clip, float time, AnimationCurve up) {
         var motion = new GameObject(name).AddComponent<Motion>();
         Curves(motion, clip, time, up);
-        return Asset(motion);
+        return Make.Prefab(motion);
     }
 
     static void Curves(Motion motion, string clip, float time, AnimationCurve up) {
@@ -287,29 +277,29 @@ public static class GameScene {
         cat.motions = motions;
         cat.canDoblejump = true;
         cat.poweredSlide = true;
-        cat.root = Node("Root", t, 0, 0.25f, 0).transform;
-        var head = Node("Head", cat.root, 0, 0.15f, 0.2f);
+        cat.root = Make.Node("Root", t, new Vector3(0, 0.25f, 0)).transform;
+        var head = Make.Node("Head", cat.root, new Vector3(0, 0.15f, 0.2f));
         head.AddComponent<RotationKeeper>();
         cat.head = head.transform;
-        var stars = Node("Stars", head.transform, 0, 0.2f, 0);
+        var stars = Make.Node("Stars", head.transform, new Vector3(0, 0.2f, 0));
         stars.AddComponent<ParticleEmitter>();
         cat.stars = stars.transform;
-        cat.dust = Node("Dust", t, 0, 0.05f, -0.2f).AddComponent<ParticleEmitter>();
-        cat.tapEmitter = Node("Taps", t, 0, 0.01f, 0).AddComponent<ParticleEmitter>();
-        cat.rocket = Look(Node("Rocket", cat.root, 0, 0.1f, -0.2f), "rocket");
-        cat.helmet = Look(Node("Helmet", head.transform, 0, 0.1f, 0), "helmet");
-        cat.magnet = Look(Node("Magnet", t, 0, 0.2f, 0), "magnet");
+        cat.dust = Make.Node("Dust", t, new Vector3(0, 0.05f, -0.2f)).AddComponent<ParticleEmitter>();
+        cat.tapEmitter = Make.Node("Taps", t, new Vector3(0, 0.01f, 0)).AddComponent<ParticleEmitter>();
+        cat.rocket = Look(Make.Node("Rocket", cat.root, new Vector3(0, 0.1f, -0.2f)), "rocket");
+        cat.helmet = Look(Make.Node("Helmet", head.transform, new Vector3(0, 0.1f, 0)), "helmet");
+        cat.magnet = Look(Make.Node("Magnet", t, new Vector3(0, 0.2f, 0)), "magnet");
         cat.magnet.layer = Consts.MagnetLayer;
         var pull = cat.magnet.AddComponent<SphereCollider>();
         pull.radius = 2.5f;
         pull.isTrigger = true;
-        cat.shadow = Look(Node("Shadow", t, 0, 0.01f, 0), "shadow").transform;
-        cat.foots = new[] { Node("FootL", t, -0.08f, 0.01f, 0.1f).transform, Node("FootR", t, 0.08f, 0.01f, 0.1f).transform };
+        cat.shadow = Look(Make.Node("Shadow", t, new Vector3(0, 0.01f, 0)), "shadow").transform;
+        cat.foots = new[] { Make.Node("FootL", t, new Vector3(-0.08f, 0.01f, 0.1f)).transform, Make.Node("FootR", t, new Vector3(0.08f, 0.01f, 0.1f)).transform };
         foreach (Transform foot in cat.foots) {
             foot.gameObject.AddComponent<TapSound>();
         }
-        var support = Node("Support", t, 0, 0, 0).AddComponent<Support>();
-        support.support = Look(Node("Footprint", support.transform, 0, 0, 0), "footprint").transform;
+        var support = Make.Node("Support", t).AddComponent<Support>();
+        support.support = Look(Make.Node("Footprint", support.transform), "footprint").transform;
         cat.taps = Clips("tap1", "tap2");
         cat.fatals = Clips("fatal");
         cat.pains = Clips("pain1", "pain2");
@@ -318,7 +308,7 @@ public static class GameScene {
         cat.helmetSource = Drop("HelmetDrop");
         cat.rocketSource = Drop("RocketDrop");
         Look(go, name == "Cat" ? "catFur" : name + "Fur");
-        return Asset(cat);
+        return Make.Prefab(cat);
     }
 
     static Rigidbody Drop(string name) {
@@ -326,7 +316,7 @@ public static class GameScene {
         go.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.3f);
         var body = go.AddComponent<Rigidbody>();
         go.AddComponent<SoundHits>().hits = Clips("clank");
-        return Asset(body);
+        return Make.Prefab(body);
     }
 
     static Crow MakeCrow() {
@@ -334,20 +324,20 @@ public static class GameScene {
         var crow = go.AddComponent<Crow>();
         crow._animation = go.AddComponent<Animation>();
         AddClips(crow._animation, WrapMode.Loop, 1f, "fly", "atack");
-        crow.body = Look(Node("Body", go.transform, 0, 0, 0), "feathers").transform;
+        crow.body = Look(Make.Node("Body", go.transform), "feathers").transform;
         crow.yCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 0.3f), new Keyframe(1, 0));
         crow.angleZCurve = new AnimationCurve(new Keyframe(0, -15), new Keyframe(0.5f, 15), new Keyframe(1, -15));
         crow.angleXCurve = AnimationCurve.Linear(0, 0, 1, 0);
         crow.flyClips = Clips("caw");
         crow.atackClips = Clips("crowAttack");
-        return Asset(crow);
+        return Make.Prefab(crow);
     }
 
     static GameObject Effect(string name) {
         var go = new GameObject(name);
         go.AddComponent<ParticleEmitter>();
         go.AddComponent<AutoDestroy>().time = 1;
-        return Asset(go);
+        return Make.Prefab(go);
     }
 
     static GameObject MakeBonus(string name, string bonusName, int points, string note) {
@@ -361,12 +351,12 @@ public static class GameScene {
         bonus.points = points;
         bonus.takes = Clips(bonusName + "Take");
         bonus.explosion = Effect(name + "Sparkle");
-        bonus.geometry = Look(Node("Geometry", go.transform, 0, 0, 0), bonusName).transform;
+        bonus.geometry = Look(Make.Node("Geometry", go.transform), bonusName).transform;
         bonus.notificationText = note;
         bonus.notificationImage = note != null ? bonusName : null;
         var shadow = go.AddComponent<Shadow>();
-        shadow.shadow = Look(Node("BonusShadow", go.transform, 0, 0, 0), "shadow").transform;
-        return Asset(go);
+        shadow.shadow = Look(Make.Node("BonusShadow", go.transform), "shadow").transform;
+        return Make.Prefab(go);
     }
 
     /// <summary>App's store item when it carries the effect, else an item of the same name.</summary>
@@ -388,10 +378,10 @@ public static class GameScene {
         info.prices = store ? store.prices : new[] { 0, 500, 1000, 2000, 4000 };
         info.start = store ? store.start : start;
         info.delta = store ? store.delta : delta;
-        info.icon = Asset(Look(new GameObject(name + "Icon"), name.ToLower()));
+        info.icon = Make.Prefab(Look(new GameObject(name + "Icon"), name.ToLower()));
         info.icon.AddComponent<ItemAnimation>();
         go.AddComponent<T>();
-        return Asset(info);
+        return Make.Prefab(info);
     }
 
     // ---- track pieces ----
@@ -405,7 +395,7 @@ public static class GameScene {
         area.decorations = new Transform[0];
         Ground(go.transform, "Ground", 0, 0.8f, -0.2f, length + 0.2f);
         if (straight) {
-            area.next = new[] { Node("Next", go.transform, 0, 0, length).transform };
+            area.next = new[] { Make.Node("Next", go.transform, new Vector3(0, 0, length)).transform };
         }
         pieces[name] = area;
         Host.MarkAsset(go);
@@ -413,7 +403,7 @@ public static class GameScene {
     }
 
     static GameObject Ground(Transform parent, string name, float x, float halfWidth, float z0, float z1) {
-        var go = Node(name, parent, x, 0, 0);
+        var go = Make.Node(name, parent, new Vector3(x, 0, 0));
         go.layer = Consts.LandLayer;
         Box(go, new Vector3(0, -0.5f, (z0 + z1) / 2), new Vector3(halfWidth * 2, 1, z1 - z0), false);
         Look(go, "path");
@@ -425,21 +415,21 @@ public static class GameScene {
         area.isTutorual = true;
         area.tutorialMessage = "Tilt to run left and right";
         var t = area.transform;
-        var up = Node("SwipeUp", t, 0, 0, 5).AddComponent<SwipeArea>();
+        var up = Make.Node("SwipeUp", t, new Vector3(0, 0, 5)).AddComponent<SwipeArea>();
         up.isTutorial = true;
         up.swipeDirection = FingerGestures.SwipeDirection.Up;
         Obstacle(t, 7.5f);
-        var fence = Node("FenceArea", t, 0, 0, 10.5f).AddComponent<MotionArea>();
+        var fence = Make.Node("FenceArea", t, new Vector3(0, 0, 10.5f)).AddComponent<MotionArea>();
         fence.isTutorial = true;
         fence.tutorialMessage = "Swipe up to climb the fence";
         fence.swipeDirection = FingerGestures.SwipeDirection.Up;
-        var climb = Node("Climb", t, 0, 0.6f, 12.5f).AddComponent<Motion>();
+        var climb = Make.Node("Climb", t, new Vector3(0, 0.6f, 12.5f)).AddComponent<Motion>();
         Curves(climb, "jump", 0.5f, AnimationCurve.Linear(0, 0, 1, 0));
-        var hop = Node("Hop", t, 0, 0.02f, 14f).AddComponent<Motion>();
+        var hop = Make.Node("Hop", t, new Vector3(0, 0.02f, 14f)).AddComponent<Motion>();
         Curves(hop, "jump", 0.4f, AnimationCurve.Linear(0, 0, 1, 0));
         fence.motions = new MotionBase[] { climb, hop };
-        Look(Node("Fence", t, 0, 0, 12.5f), "fence");
-        var down = Node("SwipeDown", t, 0, 0, 16.5f).AddComponent<SwipeArea>();
+        Look(Make.Node("Fence", t, new Vector3(0, 0, 12.5f)), "fence");
+        var down = Make.Node("SwipeDown", t, new Vector3(0, 0, 16.5f)).AddComponent<SwipeArea>();
         down.isTutorial = true;
         down.swipeDirection = FingerGestures.SwipeDirection.Down;
         down.key = "tutorialPassed";
@@ -449,21 +439,21 @@ public static class GameScene {
     static void Start() {
         var area = Piece("Start", 8, true);
         var t = area.transform;
-        var sign = Node("Sign", t, 1.4f, 0, 4);
+        var sign = Make.Node("Sign", t, new Vector3(1.4f, 0, 4));
         Look(sign, "sign");
         var animation = sign.AddComponent<Animation>();
         animation.clip = AddClips(animation, WrapMode.Once, 1f, "swing");
         sign.AddComponent<Sign>();
-        Node("EditorMarker", t, 0, 1, 0).AddComponent<RemoveObject>();
+        Make.Node("EditorMarker", t, new Vector3(0, 1, 0)).AddComponent<RemoveObject>();
         // Wave bobs around the world position it starts at: only the first piece never rises.
-        Look(Node("Balloon", t, 2.5f, 2, 3), "balloon").AddComponent<Wave>();
+        Look(Make.Node("Balloon", t, new Vector3(2.5f, 2, 3)), "balloon").AddComponent<Wave>();
         area.decorations = new[] { House(t, -3, 4), House(t, 3, 4) };
     }
 
     static void Landing() {
         var area = Piece("Landing", 8, true);
         area.gameObject.AddComponent<Finish>();
-        Node("LandingArea", area.transform, 0, 0, 2).AddComponent<MessageArea>().message = "Landing";
+        Make.Node("LandingArea", area.transform, new Vector3(0, 0, 2)).AddComponent<MessageArea>().message = "Landing";
     }
 
     static void Straight() {
@@ -471,7 +461,7 @@ public static class GameScene {
         area.hasBonuses = true;
         var t = area.transform;
         Obstacle(t, 5.5f);
-        var door = Look(Node("Door", t, -1.4f, 0, 6.5f), "door");
+        var door = Look(Make.Node("Door", t, new Vector3(-1.4f, 0, 6.5f)), "door");
         AddClips(door.AddComponent<Animation>(), WrapMode.Once, 0.5f, "open");
         door.AddComponent<ActivateAnimation>().clipName = "open";
         Trigger(t, "DoorBell", 4.5f).AddComponent<Activator>().target = door;
@@ -482,33 +472,33 @@ public static class GameScene {
         var area = Piece("Park", 8, true);
         area.hasBonuses = true;
         var t = area.transform;
-        var bird = Look(Node("Bird", t, 0.6f, 0.3f, 5.5f), "bird");
+        var bird = Look(Make.Node("Bird", t, new Vector3(0.6f, 0.3f, 5.5f)), "bird");
         AddClips(bird.AddComponent<Animation>(), WrapMode.Loop, 1f, "eat", "fly");
         var b = bird.AddComponent<Bird>();
-        b.center = Node("Center", bird.transform, 0, 0.1f, 0).transform;
+        b.center = Make.Node("Center", bird.transform, new Vector3(0, 0.1f, 0)).transform;
         b.tweets = Clips("tweet");
-        b.plumes = Node("Plumes", bird.transform, 0, 0, 0).AddComponent<ParticleEmitter>();
-        bird.AddComponent<Shadow>().shadow = Look(Node("BirdShadow", bird.transform, 0, 0, 0), "shadow").transform;
-        var alarm = Node("Alarm", bird.transform, 0, 0, 0);
+        b.plumes = Make.Node("Plumes", bird.transform).AddComponent<ParticleEmitter>();
+        bird.AddComponent<Shadow>().shadow = Look(Make.Node("BirdShadow", bird.transform), "shadow").transform;
+        var alarm = Make.Node("Alarm", bird.transform);
         alarm.layer = Consts.CatDetectorLayer;
         var sphere = alarm.AddComponent<SphereCollider>();
         sphere.radius = 2.5f;
         sphere.isTrigger = true;
         alarm.AddComponent<Alarm>();
 
-        var dog = Look(Node("Dog", t, 1.3f, 0, 3), "dog");
+        var dog = Look(Make.Node("Dog", t, new Vector3(1.3f, 0, 3)), "dog");
         AddClips(dog.AddComponent<Animation>(), WrapMode.Loop, 1f, "Sit", "Run");
         var d = dog.AddComponent<Dog>();
         d.speed = 3;
-        d.activatedClip = Clip("bark");
+        d.activatedClip = Make.Clip("bark");
         Trigger(t, "DogTrigger", 1.5f).AddComponent<Activator>().target = dog;
 
-        var flag = Look(Node("Flag", t, -1.4f, 0, 5), "flag");
+        var flag = Look(Make.Node("Flag", t, new Vector3(-1.4f, 0, 5)), "flag");
         var flagAnimation = flag.AddComponent<Animation>();
         flagAnimation.clip = AddClips(flagAnimation, WrapMode.Loop, 1f, "flutter");
         flag.AddComponent<RandomAnimation>();
-        var mill = Look(Node("Windmill", t, -3, 0, 3), "mill");
-        Look(Node("Blades", mill.transform, 0, 3, 0.5f), "blades").AddComponent<Rotation>().localVelocity = new Vector3(0, 0, 90);
+        var mill = Look(Make.Node("Windmill", t, new Vector3(-3, 0, 3)), "mill");
+        Look(Make.Node("Blades", mill.transform, new Vector3(0, 3, 0.5f)), "blades").AddComponent<Rotation>().localVelocity = new Vector3(0, 0, 90);
         MakeTree(t, -2.2f, 6.5f);
         area.decorations = new[] { mill.transform, House(t, 3, 5) };
     }
@@ -517,11 +507,11 @@ public static class GameScene {
         var area = Piece(name, 5.8f, false);
         var t = area.transform;
         Ground(t, "Corner", side * 1.2f, 0.4f, 4.2f, 5.8f);
-        var next = Node("Next", t, side * 1.5f, 0, 5);
+        var next = Make.Node("Next", t, new Vector3(side * 1.5f, 0, 5));
         next.transform.localRotation = Quaternion.Euler(0, side * 90, 0);
         area.next = new[] { next.transform };
         if (side < 0) {
-            var wall = Look(Node("Wall", t, -1.6f, 0, 6.2f), "wall");
+            var wall = Look(Make.Node("Wall", t, new Vector3(-1.6f, 0, 6.2f)), "wall");
             wall.layer = Consts.WallLayer;
             Box(wall, new Vector3(0, 1, 0), new Vector3(4.8f, 2, 0.4f), false);
         }
@@ -533,59 +523,51 @@ public static class GameScene {
         area.defaultAction = "line";
         Transform rope = area.transform.Find("Ground");
         var cube = rope.gameObject.AddComponent<SupportCube>();
-        cube.emitter = Node("Chips", rope, 0, 0, 0).AddComponent<ParticleEmitter>();
-        cube.clip = Clip("creak");
+        cube.emitter = Make.Node("Chips", rope).AddComponent<ParticleEmitter>();
+        cube.clip = Make.Clip("creak");
     }
 
     static void Obstacle(Transform parent, float z) {
-        var go = Look(Node("Log", parent, 0, 0, z), "log");
+        var go = Look(Make.Node("Log", parent, new Vector3(0, 0, z)), "log");
         Box(go, new Vector3(0, 0.25f, 0), new Vector3(1.6f, 0.5f, 0.3f), true);
         var obstacle = go.AddComponent<Obstacle>();
         obstacle.crash = Clips("crash");
-        var splinters = Node("Splinters", go.transform, 0, 0.25f, 0);
+        var splinters = Make.Node("Splinters", go.transform, new Vector3(0, 0.25f, 0));
         obstacle.explode = splinters.AddComponent<ParticleSystem>();
         splinters.AddComponent<DestroyIfUnvisible>();
         var ruins = Look(new GameObject("Ruins"), "ruins");
         ruins.AddComponent<BoxCollider>().size = new Vector3(1.2f, 0.2f, 0.3f);
         ruins.AddComponent<Rigidbody>();
         ruins.AddComponent<Break>().time = 3;
-        obstacle.ruines = Asset(ruins).transform;
+        obstacle.ruines = Make.Prefab(ruins).transform;
     }
 
     static GameObject Trigger(Transform parent, string name, float z) {
-        var go = Node(name, parent, 0, 0, z);
+        var go = Make.Node(name, parent, new Vector3(0, 0, z));
         go.layer = Consts.CatDetectorLayer;
         Box(go, new Vector3(0, 1, 0), new Vector3(1.6f, 2, 0.5f), true);
         return go;
     }
 
     static Transform MakeTree(Transform parent, float x, float z) {
-        var go = Node("Tree", parent, x, 0, z);
+        var go = Make.Node("Tree", parent, new Vector3(x, 0, z));
         go.layer = Consts.VisualLayer;
         go.transform.localRotation = Quaternion.Euler(-90, 0, 0);
-        go.AddComponent<MeshRenderer>().sharedMaterials = new[] { Mat("bark"), Mat("leaves") };
-        go.AddComponent<Tree>().materials = new[] { Mat("leavesSpring"), Mat("leavesAutumn") };
+        go.AddComponent<MeshRenderer>().sharedMaterials = new[] { Make.Mat("bark"), Make.Mat("leaves") };
+        go.AddComponent<Tree>().materials = new[] { Make.Mat("leavesSpring"), Make.Mat("leavesAutumn") };
         Box(go, new Vector3(0, 0, 1.5f), new Vector3(0.6f, 0.6f, 3), false);
-        var far = Look(Node("TreeFar", go.transform, 0, 0, 0), "treeFar");
+        var far = Look(Make.Node("TreeFar", go.transform), "treeFar");
         go.AddComponent<LOD>().objects = new[] { far };
         return go.transform;
     }
 
     static Transform House(Transform parent, float x, float z) {
-        var go = Look(Node("House", parent, x, 0, z), "walls");
+        var go = Look(Make.Node("House", parent, new Vector3(x, 0, z)), "walls");
         go.AddComponent<RandomColor>();
         return go.transform;
     }
 
     // ---- plain helpers ----
-
-    static GameObject Node(string name, Transform parent, float x, float y, float z) {
-        var go = new GameObject(name);
-        go.transform.parent = parent;
-        go.transform.localPosition = new Vector3(x, y, z);
-        go.transform.localRotation = Quaternion.identity;
-        return go;
-    }
 
     static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger) {
         var box = go.AddComponent<BoxCollider>();
@@ -596,24 +578,14 @@ public static class GameScene {
     }
 
     static GameObject Look(GameObject go, string material) {
-        go.AddComponent<MeshRenderer>().sharedMaterial = Mat(material);
+        go.AddComponent<MeshRenderer>().sharedMaterial = Make.Mat(material);
         return go;
-    }
-
-    static Material Mat(string name) {
-        var material = new Material();
-        material.name = name;
-        return material;
-    }
-
-    static AudioClip Clip(string name, float length = 0.5f) {
-        return new AudioClip(name, length);
     }
 
     static AudioClip[] Clips(params string[] names) {
         var clips = new AudioClip[names.Length];
         for (int i = 0; i < names.Length; i++) {
-            clips[i] = Clip(names[i]);
+            clips[i] = Make.Clip(names[i]);
         }
         return clips;
     }

@@ -26,13 +26,13 @@ public static class HudPanels {
         var notification = note.AddComponent<UINotification>();
         notification.title = Label(note.transform, "Text", "", 0, 0);
         notification.sprite = Sprite(note.transform, "Image", "", -100, 0);
-        hud.notificationSource = Asset(notification);
+        hud.notificationSource = Make.Prefab(notification);
 
         hud.lifes = Node("Lifes", t, -300, 150).AddComponent<UIGrid>();
         hud.lifes.cellWidth = 40;
         hud.lifeSource = Sprite(null, "LifeIcon", "life", 0, 0);
         hud.lifeSource.transform.localScale = new Vector3(32, 32, 1);
-        Asset(hud.lifeSource);
+        Make.Prefab(hud.lifeSource);
         hud.balanceLeft = Sprite(t, "BalanceLeft", "bar", -5, -180);
         hud.balanceRight = Sprite(t, "BalanceRight", "bar", 5, -180);
         hud.borderLine = Sprite(t, "BorderLine", "border", 0, -180);
@@ -101,7 +101,7 @@ public static class HudPanels {
         item.title = Label(go.transform, "Title", "", 0, 20);
         item.shortTitle = Label(go.transform, "ShortTitle", "", 0, -20);
         item.icon = Sprite(go.transform, "Icon", "", -60, 0);
-        return Asset(item);
+        return Make.Prefab(item);
     }
 
     static UIScoreItem ScoreItem() {
@@ -114,7 +114,7 @@ public static class HudPanels {
         item.position = Label(go.transform, "Position", "", -160, 0);
         item.name = Label(go.transform, "Name", "", 0, 0);
         item.score = Label(go.transform, "Score", "", 140, 0);
-        return Asset(item);
+        return Make.Prefab(item);
     }
 
     /// <summary>A swipe hint named after its direction: an arrow that moves that way and fades.</summary>
@@ -146,26 +146,18 @@ public static class HudPanels {
         return go;
     }
 
+    // Make's builders, on the GUI layer as every object of the panels is, at (x, y) on the panel.
+
     static GameObject Node(string name, Transform parent, float x, float y) {
-        var go = new GameObject(name);
-        go.layer = Consts.GuiLayer;
-        go.transform.parent = parent;
-        go.transform.localPosition = new Vector3(x, y, 0);
-        go.transform.localRotation = Quaternion.identity;
-        go.transform.localScale = Vector3.one;
-        return go;
+        return Make.Node(name, parent, new Vector3(x, y, 0), Consts.GuiLayer);
     }
 
     static UILabel Label(Transform parent, string name, string text, float x, float y) {
-        var label = Node(name, parent, x, y).AddComponent<UILabel>();
-        label.text = text;
-        return label;
+        return Make.Label(parent, name, text, new Vector3(x, y, 0), Consts.GuiLayer);
     }
 
     static UISprite Sprite(Transform parent, string name, string sprite, float x, float y) {
-        var s = Node(name, parent, x, y).AddComponent<UISprite>();
-        s.spriteName = sprite;
-        return s;
+        return Make.Sprite(parent, name, sprite, new Vector3(x, y, 0), Consts.GuiLayer);
     }
 
     /// <summary>A button named after the message it sends to its panel, with its caption.</summary>
@@ -174,11 +166,6 @@ public static class HudPanels {
         go.AddComponent<UIButton>();
         Label(go.transform, "Label", name, 0, 0);
         return go;
-    }
-
-    static T Asset<T>(T component) where T : Component {
-        Host.MarkAsset(component.gameObject);
-        return component;
     }
 
     /// <summary>The first T under t, active or not.</summary>

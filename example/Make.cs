@@ -1,24 +1,40 @@
-// Small builders for the Menu scene: nodes, NGUI widgets, prefabs and blank placeholder assets.
+// Small builders shared by the scenes built in code (Menu, Video, Game and the in-game panels): nodes,
+// NGUI widgets, prefabs and blank placeholder assets.
 using UnityEngine;
 
 public static class Make {
 
     /// <summary>A child object at the parent's origin (a root when parent is null).</summary>
     public static GameObject Node(string name, Transform parent) {
+        return Node(name, parent, Vector3.zero);
+    }
+
+    /// <summary>A child object at that local position, unrotated and unscaled, on that layer
+    /// (a root when parent is null).</summary>
+    public static GameObject Node(string name, Transform parent, Vector3 position, int layer = 0) {
         var go = new GameObject(name);
+        go.layer = layer;
         go.transform.parent = parent;
-        go.transform.localPosition = Vector3.zero;
+        go.transform.localPosition = position;
         go.transform.localRotation = Quaternion.identity;
         go.transform.localScale = Vector3.one;
         return go;
     }
 
     public static T Add<T>(string name, Transform parent) where T : Component {
-        return Node(name, parent).AddComponent<T>();
+        return Add<T>(name, parent, Vector3.zero);
+    }
+
+    public static T Add<T>(string name, Transform parent, Vector3 position, int layer = 0) where T : Component {
+        return Node(name, parent, position, layer).AddComponent<T>();
     }
 
     public static UILabel Label(Transform parent, string name, string text) {
-        var label = Add<UILabel>(name, parent);
+        return Label(parent, name, text, Vector3.zero);
+    }
+
+    public static UILabel Label(Transform parent, string name, string text, Vector3 position, int layer = 0) {
+        var label = Add<UILabel>(name, parent, position, layer);
         label.text = text;
         return label;
     }
@@ -31,7 +47,11 @@ public static class Make {
     }
 
     public static UISprite Sprite(Transform parent, string name, string spriteName) {
-        var sprite = Add<UISprite>(name, parent);
+        return Sprite(parent, name, spriteName, Vector3.zero);
+    }
+
+    public static UISprite Sprite(Transform parent, string name, string spriteName, Vector3 position, int layer = 0) {
+        var sprite = Add<UISprite>(name, parent, position, layer);
         sprite.spriteName = spriteName;
         return sprite;
     }
@@ -59,8 +79,9 @@ public static class Make {
         return go;
     }
 
-    public static AudioClip Clip(string name) {
-        return new AudioClip(name, 0.5f);
+    /// <summary>A blank sound of that length in seconds.</summary>
+    public static AudioClip Clip(string name, float length = 0.5f) {
+        return new AudioClip(name, length);
     }
 
     public static Material Mat(string name) {

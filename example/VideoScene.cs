@@ -25,21 +25,14 @@ public static class VideoScene {
         look.clip = clip;
         look.frames = new LookAt.CameraInfo[3];
         for (int i = 0; i < look.frames.Length; i++) {
-            var page = Node("Page" + (i + 1), rig.transform, i * 4, 0, 0);
+            var page = Make.Node("Page" + (i + 1), rig.transform, new Vector3(i * 4, 0, 0));
             page.AddComponent<MeshRenderer>().sharedMaterial = Page(i + 1);
             var info = new LookAt.CameraInfo();
             info.startTime = i * ClipLength / look.frames.Length;
             info.target = page.transform;
-            info.pos = Node("Shot" + (i + 1), rig.transform, i * 4, 0.5f, -3).transform;
+            info.pos = Make.Node("Shot" + (i + 1), rig.transform, new Vector3(i * 4, 0.5f, -3)).transform;
             look.frames[i] = info;
         }
-    }
-
-    static GameObject Node(string name, Transform parent, float x, float y, float z) {
-        var go = new GameObject(name);
-        go.transform.parent = parent;
-        go.transform.localPosition = new Vector3(x, y, z);
-        return go;
     }
 
     static Material Page(int number) {
