@@ -370,18 +370,7 @@ namespace UnityEngine
 
         internal static void Send(GameObject go, string name, object value, SendMessageOptions options)
         {
-            bool received = false;
-            if (Receives(go))
-            {
-                foreach (Component c in go.components.ToArray())
-                {
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if ((object)mb == null || mb.destroyed || (object)mb.owner != go)
-                        continue;
-                    if (Call(mb, name, value))
-                        received = true;
-                }
-            }
+            bool received = Deliver(go, name, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + name + " has no receiver!");
         }
@@ -391,20 +380,28 @@ namespace UnityEngine
             bool received = false;
             for (Transform t = go.transformComponent; (object)t != null; t = t.parentTransform)
             {
-                GameObject g = t.gameObject;
-                if (!Receives(g))
-                    continue;
-                foreach (Component c in g.components.ToArray())
-                {
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if ((object)mb == null || mb.destroyed || (object)mb.owner != g)
-                        continue;
-                    if (Call(mb, name, value))
-                        received = true;
-                }
+                if (Deliver(t.gameObject, name, value))
+                    received = true;
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + name + " has no receiver!");
+        }
+
+        // The message to every script of the object that has it; true when one had it.
+        static bool Deliver(GameObject go, string name, object value)
+        {
+            bool received = false;
+            if (!Receives(go))
+                return false;
+            foreach (Component c in go.components.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if ((object)mb == null || mb.destroyed || (object)mb.owner != go)
+                    continue;
+                if (Call(mb, name, value))
+                    received = true;
+            }
+            return received;
         }
     }
 }
