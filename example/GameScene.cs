@@ -6,7 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// Main camera, Controller, Path with its track pieces, Land, Sky and Skydome; the cat, crow,
-/// bonus, item and piece prefabs are built once and kept as assets until the engine is reset.
+/// bonus and piece prefabs are built once and kept as assets until the engine is reset; the
+/// items are App's store items.
 /// A track piece faces +z from its origin; its ground (layer 8) has its top at y 0.
 /// </summary>
 public static class GameScene {
@@ -20,8 +21,6 @@ public static class GameScene {
     static Crow crow;
     static GameObject[] bonuses, rareBonuses;
     static ItemActivator activator;
-    static ItemInfo[] items;
-    static ItemInfo lifeItem;
     static Transform tile;
     static GameObject house, puff;
     static MotionBase[] motions;
@@ -59,7 +58,7 @@ public static class GameScene {
         path.bonuses = bonuses;
         path.rareBonuses = rareBonuses;
         path.activator = activator;
-        path.items = items;
+        path.items = App.instance.storeItems;
         if (Pieces != null) {
             var chosen = new List<Area>();
             foreach (string name in Pieces) {
@@ -76,7 +75,7 @@ public static class GameScene {
         controller.music = Make.Clip("gameMusic", 60);
         controller.failMusic = Make.Clip("failMusic", 20);
         controller.finishClip = Make.Clip("finish");
-        controller.lifeItem = lifeItem;
+        controller.lifeItem = App.instance.storeItems[3];
         controller.lifeEffect = puff;
 
         var land = new GameObject("Land").AddComponent<Land>();
@@ -114,6 +113,13 @@ public static class GameScene {
                 cat.CurrentMotion ? Plain(cat.CurrentMotion.name) : "none", p.x, p.y, p.z));
         } else {
             text.AppendLine(cat ? "cat starting" : "cat down");
+        }
+        var hud = (UIGameController)Object.FindObjectOfType(typeof(UIGameController));
+        foreach (UISprite bar in hud ? new[] { hud.balanceLeft, hud.balanceRight } : new UISprite[0]) {
+            if (bar.gameObject.active) {
+                text.AppendLine(string.Format(CultureInfo.InvariantCulture, "balance bar: {0}, {1:0} wide",
+                    bar == hud.balanceLeft ? "left" : "right", bar.transform.localScale.x));
+            }
         }
         text.Append(string.Format(CultureInfo.InvariantCulture, "distance {0:0} m, points {1}, lives {2}", controller.Distance, controller.Points, controller.lifeCount));
         return text.ToString();
@@ -181,21 +187,6 @@ public static class GameScene {
         rareBonuses = new[] { MakeBonus("GoldenFish", "goldfish", 50, "Golden fish!") };
         activator = Make.Prefab(new GameObject("ItemActivator")).AddComponent<ItemActivator>();
         activator.explosion = puff;
-        lifeItem = Item<Life>("Life", 1, 1);
-        items = new[] { Item<Shield>("Shield", 5, 2), Item<Magnet>("Magnet", 5, 2), Item<SuperPower>("SuperPower", 4, 2), lifeItem };
-        Shield shield = items[0].GetComponent<Shield>();
-        if (shield.effect == null || shield.effect.Length == 0) {
-            shield.effect = Clips("shieldOn");
-        }
-        SuperPower power = items[2].GetComponent<SuperPower>();
-        if (!power.effect) {
-            power.effect = Make.Clip("rocketOn");
-        }
-        Life life = lifeItem.GetComponent<Life>();
-        if (life.effect == null || life.effect.Length == 0) {
-            life.effect = Clips("lifeOn");
-        }
-
         Tutorial();
         Start();
         Landing();
@@ -357,31 +348,6 @@ public static class GameScene {
         var shadow = go.AddComponent<Shadow>();
         shadow.shadow = Look(Make.Node("BonusShadow", go.transform), "shadow").transform;
         return Make.Prefab(go);
-    }
-
-    /// <summary>App's store item when it carries the effect, else an item of the same name.</summary>
-    static ItemInfo Item<T>(string name, int start, int delta) where T : MonoBehaviour {
-        ItemInfo store = null;
-        if (App.instance && App.instance.storeItems != null) {
-            foreach (ItemInfo s in App.instance.storeItems) {
-                if (s && s.GetComponent<T>() && s.icon) {
-                    return s;
-                }
-                if (s && (s.GetComponent<T>() || s.itemName == name || s.name == name)) {
-                    store = s;
-                }
-            }
-        }
-        var go = new GameObject(name);
-        var info = go.AddComponent<ItemInfo>();
-        info.itemName = store ? store.itemName : name;
-        info.prices = store ? store.prices : new[] { 0, 500, 1000, 2000, 4000 };
-        info.start = store ? store.start : start;
-        info.delta = store ? store.delta : delta;
-        info.icon = Make.Prefab(Look(new GameObject(name + "Icon"), name.ToLower()));
-        info.icon.AddComponent<ItemAnimation>();
-        go.AddComponent<T>();
-        return Make.Prefab(info);
     }
 
     // ---- track pieces ----

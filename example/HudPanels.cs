@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Each call builds one panel under the UI object with the labels, sprites, buttons and item
-/// prefabs its script reads; Game and Pause wire each other up whichever is built second.
+/// prefabs its script reads; Pause, built after Game, wires the two up.
 /// </summary>
 public static class HudPanels {
 
@@ -11,7 +11,6 @@ public static class HudPanels {
         var panel = Panel("Game", ui);
         var t = panel.transform;
         var hud = panel.AddComponent<UIGameController>();
-        hud.panel = panel.GetComponent<UIPanel>();
         hud.pointsText = Label(t, "Points", "", -300, 200);
         hud.distanceText = Label(t, "Distance", "", 300, 200);
         hud.tutorialText = Label(t, "Tutorial", "", 0, 100);
@@ -36,12 +35,6 @@ public static class HudPanels {
         hud.balanceLeft = Sprite(t, "BalanceLeft", "bar", -5, -180);
         hud.balanceRight = Sprite(t, "BalanceRight", "bar", 5, -180);
         hud.borderLine = Sprite(t, "BorderLine", "border", 0, -180);
-
-        var pause = Find<UIPause>(ui);
-        if (pause) {
-            hud.pause = pause.gameObject;
-            pause.game = hud;
-        }
         return hud;
     }
 
@@ -52,10 +45,8 @@ public static class HudPanels {
         Button(panel.transform, "Continue", 0, 0);
         Button(panel.transform, "Exit", 0, -80);
         var hud = Find<UIGameController>(ui);
-        if (hud) {
-            pause.game = hud;
-            hud.pause = panel;
-        }
+        pause.game = hud;
+        hud.pause = panel;
         return pause;
     }
 
@@ -82,7 +73,6 @@ public static class HudPanels {
         Button(t, "Play", 0, -200);
         Button(t, "Shop", -100, -200);
         finish.store = Find<UIStore>(ui);
-        finish.scoresPanel = Find<UIScores>(ui);
         return finish;
     }
 

@@ -18,19 +18,15 @@ public static class ComponentUtils {
         T clone = Clone(original);
         Transform source = transformOf(original);
         Transform trans = transformOf(clone);
-        if (source != null && trans != null) {
-            trans.parent = parent;
-            trans.localPosition = source.localPosition;
-            trans.localRotation = source.localRotation;
-            trans.localScale = source.localScale;
-        }
+        trans.parent = parent;
+        trans.localPosition = source.localPosition;
+        trans.localRotation = source.localRotation;
+        trans.localScale = source.localScale;
         return clone;
     }
 
     // The first T on the component's own object or on one of its parents, else null.
     public static T GetParentComponent<T>(this Component c) where T : Component {
-        if (c == null)
-            return null;
         for (Transform trans = c.transform; trans != null; trans = trans.parent) {
             T found = trans.GetComponent<T>();
             if ((Object)found != null)

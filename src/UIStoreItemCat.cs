@@ -77,7 +77,6 @@ public class UIStoreItemCat : MonoBehaviour, IStoreItem
 			ComponentUtils.GetParentComponent<UIStore>(this).UpdateItems();
 
 
-
 			Google.analytics.logEventAction("Store Buy "+info.title+" "+info.price);
 
 		}

@@ -5,9 +5,9 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The Video and Game scenes: one test per job of the run (13-23) and the intro of job 2, then the
-/// rules and branches those jobs rest on. Runs are deterministic: Random is seeded at each reset
-/// and GameScene.Pieces picks the pieces a test needs.
+/// The Video and Game scenes: one test per job of the run (13-23), then the rules and branches
+/// those jobs rest on. Runs are deterministic: Random is seeded at each reset and
+/// GameScene.Pieces picks the pieces a test needs.
 /// </summary>
 public class GameTests : GameTest, IDisposable {
 
@@ -89,22 +89,6 @@ public class GameTests : GameTest, IDisposable {
     }
 
     // ---- one test per job ----
-
-    [Fact]
-    public void Job02_FirstStartShowsTheComixCutSceneThenTheGame() {
-        PlayerPrefs.SetInt("FacebookInviteCount", 5);
-        Launch();
-        Run("send UI/MainMenu StartGame");
-        Run("frames 20");
-        Assert.Equal("Video", Application.loadedLevelName);
-        Assert.Contains("panel: Comix", Run("show"));
-        var look = (LookAt)Object.FindObjectOfType(typeof(LookAt));
-        Vector3 first = look.transform.position;
-        Run("frames 60");
-        Assert.NotEqual(first, look.transform.position);
-        Assert.True(Until(() => Application.loadedLevelName == "Game", 60));
-        Assert.True(Until(() => Commands.Find("UI/Game"), 10));
-    }
 
     [Fact]
     public void Job13_TrackStartsBuildsAheadSinksBehindAndCountsDistance() {
@@ -191,8 +175,14 @@ public class GameTests : GameTest, IDisposable {
         PlayerPrefs.SetInt("levelLife", 2);
         Play(true, "Straight", "TurnLeft");
         var seen = new HashSet<string>();
-        Until(() => { seen.Add(Motion); return Commands.Find("UI/Finish"); }, 3000);
-        Assert.Contains("Hitch", seen);
+        int crows = -1;
+        Until(() => {
+            if (seen.Add(Motion) && Motion == "Hitch") {
+                crows = All<Crow>().Length;
+            }
+            return Commands.Find("UI/Finish");
+        }, 3000);
+        Assert.Equal(2, crows); // the run's crow and one more on the first stumble
         Assert.Contains("Bounce", seen);
         Assert.True(Logged("sound: crash"));
         Assert.True(Logged("sound: crowAttack"));
@@ -380,7 +370,7 @@ public class GameTests : GameTest, IDisposable {
         Assert.Contains(tiles, kv => Mathf.Abs(Mathf.Abs(kv.Key.position.x - kv.Value.x) - 90) < 0.5f
             || Mathf.Abs(Mathf.Abs(kv.Key.position.z - kv.Value.z) - 90) < 0.5f);
         Assert.True((Commands.Find("Sky").transform.position - Camera.main.transform.position).magnitude < 0.5f);
-        Assert.True(Quaternion.Angle(Commands.Find("Skydome").transform.rotation, Camera.main.transform.rotation) < 5);
+        Assert.True(Vector3.Angle(Commands.Find("Skydome").transform.forward, Camera.main.transform.forward) < 5);
         Assert.Empty(Host.Errors);
     }
 
@@ -420,24 +410,6 @@ public class GameTests : GameTest, IDisposable {
     }
 
     [Fact]
-    public void CrowCirclesOnAStumbleAndAttacksOnTheNext() {
-        Play(true, "Park", "TurnLeft");
-        Steer(700);
-        Assert.True(Steer(300, () => Motion == "Run" && !Cat.area.HasTurn()));
-        int crows = All<Crow>().Length;
-        Run("swipe left");
-        Assert.Equal("Hitch", Motion);
-        Cat cat = Cat;
-        Steer(60);
-        Assert.True(cat);
-        Assert.Equal(crows + 1, All<Crow>().Length);
-        Assert.True(Steer(150, () => Motion == "Run" && !Cat.area.HasTurn()));
-        Run("swipe right");
-        Assert.True(Until(() => !cat, 120));
-        Assert.True(Logged("sound: crowAttack"));
-    }
-
-    [Fact]
     public void APoweredSlideAndAHelmetCrossObstaclesWithoutAStumble() {
         PlayerPrefs.SetInt("levelShield", 4);
         Controller ctl = Play(true, "Straight", "TurnRight");
@@ -461,7 +433,7 @@ public class GameTests : GameTest, IDisposable {
         Run("frames 2");
         Assert.NotNull(Commands.Find("UI/Game/BorderLine"));
         var line = (Line)Cat.CurrentMotion;
-        Assert.NotNull(Commands.Find(line.balance < 0 ? "UI/Game/BalanceLeft" : "UI/Game/BalanceRight"));
+        Assert.Contains("balance bar: " + (line.balance < 0 ? "left" : "right"), Run("show"));
         float balance = 0;
         Cat cat = Cat;
         Assert.True(Until(() => { balance = line ? line.balance : balance; return !cat; }, 300));

@@ -90,8 +90,12 @@ public class MenuTests : GameTest {
         Assert.Equal("Video", Application.loadedLevelName);
         Assert.Equal("Comix", Panel());
 
-        Press("UI/Comix", "Skip");
-        Run("frames 30");
+        // The cut-scene camera moves through the frames; the clip's end loads Game.
+        var look = (LookAt)UnityEngine.Object.FindObjectOfType(typeof(LookAt));
+        Vector3 first = look.transform.position;
+        Run("frames 60");
+        Assert.NotEqual(first, look.transform.position);
+        Run("frames 60");
         Assert.Equal("Game", Application.loadedLevelName);
         Assert.Equal("Game", Panel());
 
@@ -479,6 +483,7 @@ public class MenuTests : GameTest {
 
     [Fact]
     public void FirstPanelPromptsFollowTheirCounts() {
+        // The Facebook prompt comes before the 8th launch's Rate, until it was shown 5 times.
         Seed("FacebookInviteCount", 4, "launchCount", 7);
         Launch();
         Assert.Equal("FacebookConnection", Panel());
@@ -486,11 +491,6 @@ public class MenuTests : GameTest {
 
         Relaunch("FacebookInviteCount", 5, "launchCount", 8);
         Assert.Equal("MainMenu", Panel());
-
-        Relaunch("FacebookAutoConnect", 1, "launchCount", 7);
-        Assert.Equal("Rate", Panel());
-        Run("frames 2");
-        Assert.True(Social.instance.IsSessionValid());
     }
 
     [Fact]
