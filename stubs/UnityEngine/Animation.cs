@@ -1,7 +1,6 @@
 // Stand-in for Unity's legacy animation (Animation, AnimationClip, AnimationState, WrapMode,
 // AnimationBlendMode): clips are named lengths of time, and each frame the enabled states of every
 // enabled Animation advance, wrap or stop, and queued clips follow. No pose is sampled.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,7 +11,6 @@ namespace UnityEngine
         Once = 1,
         Loop = 2,
         PingPong = 4,
-        ClampForever = 8,
     }
 
     public enum AnimationBlendMode
@@ -42,11 +40,9 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        readonly Animation owner;
         readonly string stateName;
         readonly AnimationClip stateClip;
         double stateTime;   // kept in double so that frame steps add up to clip lengths
-        bool stateEnabled;
         bool backward;      // a ping-pong state on its way back
 
         public float speed = 1f;
@@ -55,16 +51,14 @@ namespace UnityEngine
         public WrapMode wrapMode;
         public AnimationBlendMode blendMode = AnimationBlendMode.Blend;
 
-        // Fading weight (CrossFade): moves toward fadeTarget at fadeRate per second.
-        internal float fadeTarget = -1f;
-        internal float fadeRate;
+        // An enabled state advances each frame.
+        public bool enabled;
 
-        internal AnimationState(Animation owner, string name, AnimationClip clip)
+        internal AnimationState(string name, AnimationClip clip)
         {
-            this.owner = owner;
             stateName = name;
             stateClip = clip;
-            wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode;
+            wrapMode = clip.wrapMode;
         }
 
         public string name { get { return stateName; } }
@@ -84,60 +78,27 @@ namespace UnityEngine
             set { stateTime = (double)value * length; }
         }
 
-        // An enabled state advances each frame.
-        public bool enabled
-        {
-            get { return stateEnabled; }
-            set
-            {
-                stateEnabled = value;
-                if (!value)
-                    fadeTarget = -1f;
-            }
-        }
-
         internal void Start()
         {
-            if (!stateEnabled)
+            if (!enabled)
             {
-                stateTime = speed < 0f ? length : 0f;
+                stateTime = 0f;
                 backward = false;
             }
-            stateEnabled = true;
-            weight = 1f;
-            fadeTarget = -1f;
+            enabled = true;
         }
 
         internal void Halt()
         {
-            stateEnabled = false;
+            enabled = false;
             stateTime = 0f;
             backward = false;
-            fadeTarget = -1f;
         }
 
         // Advances by speed x dt; returns the seconds left over past the end when it stops there.
         internal float Advance(float dt, out bool ended)
         {
             ended = false;
-            if (fadeTarget >= 0f)
-            {
-                float step = fadeRate * dt;
-                if (Math.Abs(fadeTarget - weight) <= step)
-                {
-                    weight = fadeTarget;
-                    fadeTarget = -1f;
-                    if (weight <= 0f)
-                    {
-                        Halt();
-                        return 0f;
-                    }
-                }
-                else
-                {
-                    weight += weight < fadeTarget ? step : -step;
-                }
-            }
             stateTime += (backward ? -speed : speed) * dt;
             float len = length;
             switch (wrapMode)
@@ -160,28 +121,16 @@ namespace UnityEngine
                     }
                     return 0f;
                 default:
-                    double over = 0.0;
-                    if (speed >= 0f && stateTime >= len)
-                    {
-                        over = stateTime - len;
-                        stateTime = len;
-                    }
-                    else if (speed < 0f && stateTime <= 0f)
-                    {
-                        over = -stateTime;
-                        stateTime = 0f;
-                    }
-                    else
-                    {
+                    if (stateTime < len)
                         return 0f;
-                    }
-                    if (wrapMode == WrapMode.ClampForever || (speed == 0f))
+                    double over = stateTime - len;
+                    stateTime = len;
+                    if (speed == 0f)
                         return 0f;
                     // Once (and Default): stops at the end.
-                    stateEnabled = false;
-                    fadeTarget = -1f;
+                    enabled = false;
                     ended = true;
-                    return speed != 0f ? (float)(over / Math.Abs(speed)) : 0f;
+                    return (float)(over / speed);
             }
         }
     }
@@ -190,8 +139,6 @@ namespace UnityEngine
     {
         // The default clip, played by Play() and automatically when the object is enabled.
         public AnimationClip clip;
-        public bool playAutomatically = true;
-        public WrapMode wrapMode = WrapMode.Default;
 
         // The clips added (AddClip) and the names they go by.
         [SerializeField] List<AnimationClip> clips = new List<AnimationClip>();
@@ -245,57 +192,21 @@ namespace UnityEngine
         public bool Play(string name)
         {
             AnimationState state = Find(name);
-            if (state == null)
-            {
-                Debug.LogWarning("The animation state " + name + " could not be played because it couldn't be found!");
-                return false;
-            }
             StopLayer(state);
             state.Start();
             return true;
         }
 
-        // Fades the state in over fadeLength seconds while the others in its layer fade out.
+        // Plays the state as Play(name) does (weights are not faded).
         public void CrossFade(string name, float fadeLength)
         {
-            AnimationState state = Find(name);
-            if (state == null)
-            {
-                Debug.LogWarning("The animation state " + name + " could not be played because it couldn't be found!");
-                return;
-            }
-            RemoveQueued(state.layer);
-            if (fadeLength <= 0f)
-            {
-                Play(name);
-                return;
-            }
-            float rate = 1f / fadeLength;
-            foreach (AnimationState s in States())
-            {
-                if (s != state && s.layer == state.layer && s.enabled)
-                {
-                    s.fadeTarget = 0f;
-                    s.fadeRate = rate;
-                }
-            }
-            bool wasPlaying = state.enabled;
-            float weight = wasPlaying ? state.weight : 0f;
-            state.Start();
-            state.weight = weight;
-            state.fadeTarget = 1f;
-            state.fadeRate = rate;
+            Play(name);
         }
 
         // Plays the state after the states of its layer have all finished (at once if none plays).
         public void PlayQueued(string name)
         {
             AnimationState state = Find(name);
-            if (state == null)
-            {
-                Debug.LogWarning("The animation state " + name + " could not be played because it couldn't be found!");
-                return;
-            }
             if (!LayerPlaying(state.layer) && !QueuedInLayer(state.layer))
                 state.Start();
             else
@@ -333,11 +244,11 @@ namespace UnityEngine
             {
                 if (states[i].name == name)
                 {
-                    states[i] = new AnimationState(this, name, c);
+                    states[i] = new AnimationState(name, c);
                     return;
                 }
             }
-            states.Add(new AnimationState(this, name, c));
+            states.Add(new AnimationState(name, c));
         }
 
         AnimationState Find(string name)
@@ -389,7 +300,7 @@ namespace UnityEngine
 
         internal override void EngineEnable()
         {
-            if (playAutomatically && clip != null && !isPlaying)
+            if (clip != null && !isPlaying)
                 Play();
         }
 
