@@ -4,7 +4,6 @@ using System;
 namespace UnityEngine
 {
     /// <summary>One key of a curve: its time and value and the slopes coming in and going out.</summary>
-    [Serializable]
     public struct Keyframe
     {
         public float time;
@@ -26,37 +25,30 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        /// <summary>The keys, sorted by time (serialized, so Instantiate copies them).</summary>
-        [SerializeField]
-        Keyframe[] m_Keys = new Keyframe[0];
+        /// <summary>The keys, in order of time.</summary>
+        Keyframe[] keys;
 
-        /// <summary>Stores a copy of the keys, sorted by time.</summary>
+        /// <summary>Keeps the keys, which come in order of time.</summary>
         public AnimationCurve(params Keyframe[] keys)
         {
-            Keyframe[] copy = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
-            Array.Sort(copy, (a, b) => a.time.CompareTo(b.time));
-            m_Keys = copy;
+            this.keys = keys;
         }
 
         /// <summary>
         /// The curve's value at time: the first key's value before it, the last key's after it, and
         /// between two keys the cubic Hermite spline through their values with the first key's out
-        /// tangent and the second key's in tangent (an infinite tangent holds the first value).
-        /// No keys give 0.
+        /// tangent and the second key's in tangent.
         /// </summary>
         public float Evaluate(float time)
         {
-            Keyframe[] k = m_Keys;
-            if (k == null || k.Length == 0) return 0f;
-            if (k.Length == 1 || time <= k[0].time) return k[0].value;
+            Keyframe[] k = keys;
+            if (time <= k[0].time) return k[0].value;
             int last = k.Length - 1;
             if (time >= k[last].time) return k[last].value;
             int i = 0;
             while (i < last - 1 && time >= k[i + 1].time) i++;
             Keyframe a = k[i], b = k[i + 1];
             float dt = b.time - a.time;
-            if (dt <= 0f) return b.value;
-            if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
             float s = (time - a.time) / dt;
             float s2 = s * s, s3 = s2 * s;
             float h00 = 2f * s3 - 3f * s2 + 1f;
@@ -69,8 +61,7 @@ namespace UnityEngine
         /// <summary>A straight line from (timeStart, valueStart) to (timeEnd, valueEnd).</summary>
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
-            float span = timeEnd - timeStart;
-            float slope = span == 0f ? 0f : (valueEnd - valueStart) / span;
+            float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
         }
 
