@@ -268,7 +268,6 @@ public static class MenuScene {
         store.grid.maxPerLine = 1;
         // The camera that draws the items' spinning models (layer 31) inside the list's frame.
         var viewport = Make.Add<Camera>("Viewport", store.transform).gameObject.AddComponent<UIViewport>();
-        viewport.camera.orthographic = true;
         viewport.topLeft = Make.Node("TopLeft", store.transform).transform;
         viewport.topLeft.position = new Vector3(-1, 2, 0);
         viewport.bottomRight = Make.Node("BottomRight", store.transform).transform;

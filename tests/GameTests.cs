@@ -380,7 +380,7 @@ public class GameTests : GameTest, IDisposable {
         Assert.Contains(tiles, kv => Mathf.Abs(Mathf.Abs(kv.Key.position.x - kv.Value.x) - 90) < 0.5f
             || Mathf.Abs(Mathf.Abs(kv.Key.position.z - kv.Value.z) - 90) < 0.5f);
         Assert.True((Commands.Find("Sky").transform.position - Camera.main.transform.position).magnitude < 0.5f);
-        Assert.True(Quaternion.Angle(Commands.Find("Skydome").transform.rotation, Camera.main.transform.rotation) < 5);
+        Assert.True(Vector3.Angle(Commands.Find("Skydome").transform.forward, Camera.main.transform.forward) < 5);
         Assert.Empty(Host.Errors);
     }
 

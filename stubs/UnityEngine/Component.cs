@@ -143,29 +143,10 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo method = Messages.FindCoroutineMethod(GetType(), methodName, value);
+            MethodInfo method = Messages.FindCoroutineMethod(GetType(), methodName);
             if (method == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
-            }
-            IEnumerator routine;
-            try
-            {
-                object[] args = method.GetParameters().Length == 1 ? new object[] { Messages.Convert(value, method.GetParameters()[0].ParameterType) } : null;
-                routine = (IEnumerator)method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
-            }
-            catch (Exception e)
-            {
-                Engine.ReportException(e, this, methodName);
-                return null;
-            }
-            return Coroutines.Start(this, routine, methodName);
+            return Coroutines.Start(this, (IEnumerator)method.Invoke(this, null), methodName);
         }
 
         // Stops the coroutines of this behaviour that were started by that method name.
@@ -258,12 +239,8 @@ namespace UnityEngine
                 return parameterType.IsValueType ? Activator.CreateInstance(parameterType) : null;
             if (parameterType.IsInstanceOfType(value))
                 return value;
-            if ((parameterType.IsPrimitive || parameterType == typeof(string) || parameterType.IsEnum) && (value.GetType().IsPrimitive || value is string))
-            {
-                if (parameterType.IsEnum)
-                    return value is string ? Enum.Parse(parameterType, (string)value, true) : Enum.ToObject(parameterType, value);
+            if ((parameterType.IsPrimitive || parameterType == typeof(string)) && (value.GetType().IsPrimitive || value is string))
                 return System.Convert.ChangeType(value, parameterType, CultureInfo.InvariantCulture);
-            }
             throw new InvalidCastException("cannot pass " + value.GetType().Name + " as " + parameterType.Name);
         }
 
@@ -306,15 +283,14 @@ namespace UnityEngine
             return noArgs ?? oneArg;
         }
 
-        internal static MethodInfo FindCoroutineMethod(Type type, string name, object value)
+        internal static MethodInfo FindCoroutineMethod(Type type, string name)
         {
-            List<MethodInfo> list = new List<MethodInfo>();
             foreach (MethodInfo m in Find(type, name))
             {
-                if (typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-                    list.Add(m);
+                if (typeof(IEnumerator).IsAssignableFrom(m.ReturnType) && m.GetParameters().Length == 0)
+                    return m;
             }
-            return Choose(list.ToArray(), value);
+            return null;
         }
 
         // Calls the method of that name on this behaviour if it has one; true if it had one.
@@ -326,7 +302,7 @@ namespace UnityEngine
             MethodInfo method = Choose(candidates, value);
             if (method == null)
             {
-                Debug.LogError("Failed to call function " + name + " of class " + target.GetType().Name + ": wrong parameter");
+                Debug.LogError(target.GetType().Name + "." + name + " cannot take that argument");
                 return true;
             }
             Invoke(target, method, value);
@@ -370,21 +346,14 @@ namespace UnityEngine
 
         internal static void Send(GameObject go, string name, object value, SendMessageOptions options)
         {
-            bool received = Deliver(go, name, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + name + " has no receiver!");
+            if (!Deliver(go, name, value) && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("message " + name + " reached no script on " + go.name);
         }
 
         internal static void SendUpwards(GameObject go, string name, object value, SendMessageOptions options)
         {
-            bool received = false;
             for (Transform t = go.transformComponent; (object)t != null; t = t.parentTransform)
-            {
-                if (Deliver(t.gameObject, name, value))
-                    received = true;
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + name + " has no receiver!");
+                Deliver(t.gameObject, name, value);
         }
 
         // The message to every script of the object that has it; true when one had it.

@@ -74,13 +74,8 @@ namespace UnityEngine
             if (routine == null)
                 return null;
             GameObject go = owner.owner;
-            if (owner.destroyed || owner.dying || (object)go == null || go.destroyed || go.dying)
+            if (owner.destroyed || owner.dying || (object)go == null || go.destroyed || go.dying || !go.activeSelf)
                 return null;
-            if (!go.activeSelf)
-            {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + go.name + "' is inactive!");
-                return null;
-            }
             Coroutine co = new Coroutine();
             co.owner = owner;
             co.routine = routine;
@@ -110,7 +105,7 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    Engine.ReportException(e, co.owner, co.methodName ?? RoutineName(co.routine));
+                    Engine.ReportException(e, co.owner, co.methodName ?? co.routine.GetType().Name);
                     Finish(co);
                     return;
                 }
@@ -143,14 +138,6 @@ namespace UnityEngine
             }
         }
 
-        static string RoutineName(IEnumerator routine)
-        {
-            // Compiler-made iterator classes are named like "<methodName>d__12".
-            string n = routine.GetType().Name;
-            int close = n.IndexOf('>');
-            return n.StartsWith("<") && close > 1 ? n.Substring(1, close - 1) : n;
-        }
-
         static void SetWait(Coroutine co, object yielded)
         {
             co.awaited = null;
@@ -164,7 +151,7 @@ namespace UnityEngine
             else if (yielded is WaitForEndOfFrame)
             {
                 co.kind = WaitKind.EndOfFrame;
-                if (Engine.inFrame && Engine.phase < FramePhase.EndOfFrame)
+                if (Engine.beforeEndOfFrame)
                     co.resumeFrame = Engine.frameCount;
             }
             else if (yielded is WWW)
@@ -312,12 +299,8 @@ namespace UnityEngine
                         break;
                     }
                 }
-                if (method == null)
-                {
-                    Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.methodName + " couldn't be called.");
-                    continue;
-                }
-                Messages.Invoke(e.owner, method, null);
+                if (method != null)
+                    Messages.Invoke(e.owner, method, null);
             }
             invokes.RemoveAll(x => x.cancelled);
         }

@@ -105,11 +105,6 @@ namespace UnityEngine
         }
     }
 
-    internal enum FramePhase
-    {
-        Idle, Physics, Start, Update, Coroutines, Invokes, Animation, LateUpdate, EndOfFrame, Destroy, Load
-    }
-
     internal static class Engine
     {
         internal static readonly List<GameObject> gameObjects = new List<GameObject>();
@@ -126,7 +121,7 @@ namespace UnityEngine
 
         internal static bool held;          // a scene builder is running: messages wait
         internal static bool inFrame;
-        internal static FramePhase phase = FramePhase.Idle;
+        internal static bool beforeEndOfFrame;   // in a frame, before WaitForEndOfFrame resumes
         internal static int callbackDepth;  // > 0 while a script callback runs
         internal static int loadedLevel = -1;
         internal static string loadedLevelName = "";
@@ -174,7 +169,7 @@ namespace UnityEngine
             return list;
         }
 
-        // Live, non-asset instances of the type; GameObjects and components only of active objects.
+        // Live, non-asset components of the type on active objects.
         internal static List<Object> FindLive(Type type)
         {
             if (cacheVersion != version)
@@ -195,25 +190,14 @@ namespace UnityEngine
         {
             Compact();
             List<Object> result = new List<Object>();
-            if (type.IsAssignableFrom(typeof(GameObject)))
+            foreach (Component c in components)
             {
-                foreach (GameObject go in gameObjects)
-                {
-                    if (!go.destroyed && go.activeSelf && !go.InAsset)
-                        result.Add(go);
-                }
-            }
-            if (typeof(Component).IsAssignableFrom(type) || type.IsAssignableFrom(typeof(Component)) || type.IsInterface)
-            {
-                foreach (Component c in components)
-                {
-                    if (c.destroyed || !type.IsInstanceOfType(c))
-                        continue;
-                    GameObject go = c.owner;
-                    if (go.destroyed || !go.activeSelf || go.InAsset)
-                        continue;
-                    result.Add(c);
-                }
+                if (c.destroyed || !type.IsInstanceOfType(c))
+                    continue;
+                GameObject go = c.owner;
+                if (go.destroyed || !go.activeSelf || go.InAsset)
+                    continue;
+                result.Add(c);
             }
             return result;
         }
@@ -296,40 +280,17 @@ namespace UnityEngine
 
         // ---- Destroy ----
 
-        static bool IsAssetObject(Object obj)
-        {
-            GameObject go = obj as GameObject;
-            if ((object)go == null && obj is Component)
-                go = ((Component)obj).owner;
-            return (object)go != null && go.InAsset;
-        }
-
-        static bool CheckDestroyable(Object obj)
-        {
-            if (obj is Transform)
-            {
-                Debug.LogError("Can't destroy Transform component of '" + obj.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead. Destroying the transform component is not allowed.");
-                return false;
-            }
-            if (IsAssetObject(obj))
-            {
-                Debug.LogError("Destroying assets is not permitted to avoid data loss.");
-                return false;
-            }
-            return true;
-        }
-
         // At the end of the frame, or once t seconds of game time have passed.
         internal static void RequestDestroy(Object obj, float t)
         {
-            if (Object.IsNull(obj) || !CheckDestroyable(obj))
+            if (Object.IsNull(obj))
                 return;
             pendingDestroys.Add(new KeyValuePair<Object, double>(obj, t > 0f ? time + t : double.NegativeInfinity));
         }
 
         internal static void DestroyImmediate(Object obj)
         {
-            if (Object.IsNull(obj) || !CheckDestroyable(obj))
+            if (Object.IsNull(obj))
                 return;
             DestroyNow(obj);
         }
@@ -466,17 +427,11 @@ namespace UnityEngine
                     return;
                 }
             }
-            Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
         }
 
         // Done at the end of the frame; a call from the host itself between frames loads at once.
         internal static void RequestLoad(int index)
         {
-            if (index < 0 || index >= scenes.Count)
-            {
-                Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
-                return;
-            }
             if (!inFrame && callbackDepth == 0)
                 LoadNow(index);
             else
@@ -486,8 +441,6 @@ namespace UnityEngine
         static void LoadNow(int index)
         {
             pendingLoad = -1;
-            FramePhase saved = phase;
-            phase = FramePhase.Load;
             foreach (GameObject go in gameObjects.ToArray())
             {
                 if (!go.destroyed && (object)go.transformComponent.parentTransform == null && !go.keepOnLoad && !go.InAsset)
@@ -522,7 +475,6 @@ namespace UnityEngine
             }
             if (!firstScene)
                 SendToAll("OnLevelWasLoaded", index);
-            phase = saved;
         }
 
         // ---- messages to all ----
@@ -555,30 +507,23 @@ namespace UnityEngine
                 frameCount++;
                 Input.Roll();
 
-                phase = FramePhase.Physics;
+                beforeEndOfFrame = true;
                 Guard(Physics.Step, null, "Physics.Step");
-                phase = FramePhase.Start;
                 RunStarts();
-                phase = FramePhase.Update;
                 RunUpdates("Update");
-                phase = FramePhase.Coroutines;
                 Coroutines.RunFrame();
-                phase = FramePhase.Invokes;
                 Coroutines.RunInvokes();
-                phase = FramePhase.Animation;
                 Guard(Animation.Step, null, "Animation.Step");
-                phase = FramePhase.LateUpdate;
                 RunUpdates("LateUpdate");
-                phase = FramePhase.EndOfFrame;
+                beforeEndOfFrame = false;
                 Coroutines.RunEndOfFrame();
-                phase = FramePhase.Destroy;
                 RunDestroys();
                 if (pendingLoad >= 0)
                     LoadNow(pendingLoad);
             }
             finally
             {
-                phase = FramePhase.Idle;
+                beforeEndOfFrame = false;
                 inFrame = false;
             }
         }
@@ -625,21 +570,7 @@ namespace UnityEngine
         internal static void ReportException(Exception e, Object context, string method)
         {
             string where = (object)context == null ? method : context.GetType().Name + "." + method;
-            string line = e.GetType().Name + ": " + e.Message + " (in " + where + FirstFrame(e) + ")";
-            Host.Write(line, true);
-        }
-
-        static string FirstFrame(Exception e)
-        {
-            string trace = e.StackTrace;
-            if (string.IsNullOrEmpty(trace))
-                return "";
-            string first = trace.Split('\n')[0].Trim();
-            int slash = first.LastIndexOfAny(new[] { '/', '\\' });
-            int inAt = first.IndexOf(" in ");
-            if (inAt > 0 && slash > inAt)
-                first = first.Substring(0, inAt + 4) + first.Substring(slash + 1);
-            return ", " + first;
+            Host.Write(e.GetType().Name + ": " + e.Message + " (in " + where + ")", true);
         }
 
         // ---- reset ----
@@ -648,7 +579,7 @@ namespace UnityEngine
         {
             held = false;
             inFrame = false;
-            phase = FramePhase.Idle;
+            beforeEndOfFrame = false;
             callbackDepth = 0;
             for (int pass = 0; pass < 5; pass++)
             {

@@ -94,49 +94,21 @@ namespace UnityEngine
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
-        /// <summary>Angle in degrees (0..180) of the turn from a to b.</summary>
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(Normalized(a), Normalized(b))), 1f);
-            if (dot > 1f - 1e-6f) return 0f;
-            return (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
-
         /// <summary>
         /// The rotation whose forward (Z) is along forward and whose up (Y) is as near to upwards as
-        /// it can be. A zero forward gives identity.
+        /// it can be. A zero forward, or one along upwards, gives identity.
         /// </summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
-            if (f.sqrMagnitude == 0f) return identity;
             Vector3 r = Vector3.Cross(upwards, f);
-            if (r.sqrMagnitude < 1e-12f)
-            {
-                // Up along forward: any right angle will do; take the shortest turn from Z.
-                return FromToRotation(Vector3.forward, f);
-            }
+            if (r.sqrMagnitude < 1e-12f) return identity;
             r = r.normalized;
             Vector3 u = Vector3.Cross(f, r);
             return FromAxes(r, u, f);
         }
 
         public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-        /// <summary>The shortest turn that takes direction from to direction to.</summary>
-        public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
-        {
-            Vector3 a = fromDirection.normalized, b = toDirection.normalized;
-            if (a.sqrMagnitude == 0f || b.sqrMagnitude == 0f) return identity;
-            float cos = Vector3.Dot(a, b);
-            if (cos < -1f + 1e-6f)
-            {
-                Vector3 axis = Vector3.Cross(a, Math.Abs(a.x) < 0.9f ? Vector3.right : Vector3.up);
-                return AngleAxis(180f, axis);
-            }
-            Vector3 c = Vector3.Cross(a, b);
-            return Normalized(new Quaternion(c.x, c.y, c.z, 1f + cos));
-        }
 
         /// <summary>The rotation whose matrix has columns right, up and forward (an orthonormal basis).</summary>
         static Quaternion FromAxes(Vector3 r, Vector3 u, Vector3 f)

@@ -139,7 +139,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;     // vertical, degrees
         public Rect rect = new Rect(0f, 0f, 1f, 1f);   // the viewport, as parts of the screen
-        public bool orthographic;
         public float orthographicSize = 5f; // half the viewport's height in world units
 
         // The first enabled camera on an active object tagged "MainCamera".
@@ -157,7 +156,7 @@ namespace UnityEngine
         }
 
         // Pixels from the bottom left of the screen (x, y) and the distance in front of the camera
-        // (z), through the camera's perspective (or orthographic) projection and its viewport.
+        // (z), through the camera's perspective projection and its viewport.
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Transform t = transform;
@@ -167,19 +166,10 @@ namespace UnityEngine
             float pixelWidth = rect.width * Screen.width;
             float pixelHeight = rect.height * Screen.height;
             float aspect = pixelHeight != 0f ? pixelWidth / pixelHeight : 1f;
-            float nx, ny;
-            if (orthographic)
-            {
-                nx = orthographicSize != 0f ? local.x / (orthographicSize * aspect) : 0f;
-                ny = orthographicSize != 0f ? local.y / orthographicSize : 0f;
-            }
-            else
-            {
-                float half = (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180.0);
-                float depth = local.z * half;
-                nx = depth != 0f ? local.x / (depth * aspect) : 0f;
-                ny = depth != 0f ? local.y / depth : 0f;
-            }
+            float half = (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180.0);
+            float depth = local.z * half;
+            float nx = depth != 0f ? local.x / (depth * aspect) : 0f;
+            float ny = depth != 0f ? local.y / depth : 0f;
             return new Vector3(pixelX + (nx + 1f) * 0.5f * pixelWidth, pixelY + (ny + 1f) * 0.5f * pixelHeight, local.z);
         }
     }

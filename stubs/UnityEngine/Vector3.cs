@@ -91,18 +91,12 @@ namespace UnityEngine
         /// </summary>
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
+            float deltaTime = Time.deltaTime;
             smoothTime = Math.Max(0.0001f, smoothTime);
             float omega = 2f / smoothTime;
             float x = omega * deltaTime;
             float decay = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
             Vector3 offset = current - target;
-            float maxChange = maxSpeed * smoothTime;
-            if (offset.sqrMagnitude > maxChange * maxChange) offset = offset.normalized * maxChange;
             Vector3 temp = (currentVelocity + omega * offset) * deltaTime;
             currentVelocity = (currentVelocity - omega * temp) * decay;
             Vector3 result = (current - offset) + (offset + temp) * decay;
