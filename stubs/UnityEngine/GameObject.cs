@@ -126,16 +126,9 @@ namespace UnityEngine
 
         internal Component AddComponent(Type componentType)
         {
-            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
-            {
-                Debug.LogError("AddComponent asking for invalid type " + componentType);
-                return null;
-            }
-            if (componentType == typeof(Transform))
-                return transformComponent;
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                if (req.type != null && GetComponent(req.type) == null)
+                if (GetComponent(req.type) == null)
                     AddComponent(req.type);
             }
             Component c = Serializer.CreateComponent(componentType);
@@ -223,31 +216,13 @@ namespace UnityEngine
 
         // ---- Find ----
 
-        // An active scene object by name, or by path ("UI/MainMenu", a leading '/' allowed) from a root.
+        // An active scene object by name.
         public static GameObject Find(string name)
         {
-            if (name == null)
-                return null;
-            if (name.IndexOf('/') < 0)
-            {
-                foreach (GameObject go in Engine.SceneObjects())
-                {
-                    if (go.activeSelf && go.name == name)
-                        return go;
-                }
-                return null;
-            }
-            string path = name.TrimStart('/');
-            int slash = path.IndexOf('/');
-            string first = slash < 0 ? path : path.Substring(0, slash);
-            string rest = slash < 0 ? "" : path.Substring(slash + 1);
             foreach (GameObject go in Engine.SceneObjects())
             {
-                if ((object)go.transformComponent.parentTransform != null || go.name != first)
-                    continue;
-                Transform t = rest.Length == 0 ? go.transformComponent : go.transformComponent.Find(rest);
-                if ((object)t != null && t.gameObject.activeSelf)
-                    return t.gameObject;
+                if (go.activeSelf && go.name == name)
+                    return go;
             }
             return null;
         }

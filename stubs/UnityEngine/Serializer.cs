@@ -1,7 +1,7 @@
 // Stand-in for Unity's serializer as Instantiate uses it: the whole hierarchy is cloned, each
 // component is a new instance (field initialisers run) with its public and [SerializeField] fields
-// copied; arrays, Lists and [Serializable] classes become new copies (null ones empty), and
-// references into the original's hierarchy point at the clone's counterparts.
+// copied; arrays and Lists become new copies (null ones empty), and references into the original's
+// hierarchy point at the clone's counterparts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,18 +11,15 @@ namespace UnityEngine
 {
     internal static class Serializer
     {
-        const int MaxDepth = 7;
-
         enum Kind
         {
             None,           // not serialized: the clone keeps its field initialiser
-            Plain,          // primitives, enums, the engine's structs (Vector3, Color, ...)
+            Plain,          // primitives, enums, the engine's structs (Vector3, Color, ...), AnimationCurve
+                            // (shared: a curve never changes)
             String,
             ObjectRef,      // UnityEngine.Object references (remapped inside the hierarchy)
             Array,
-            List,
-            Serializable,   // [Serializable] plain classes: deep copies
-            EngineValue     // the engine's own [Serializable] plain classes (AnimationCurve): member copies
+            List            // the engine's Animation keeps its clips in Lists
         }
 
         sealed class FieldPlan
@@ -46,8 +43,6 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, bool placed, Vector3 position, Quaternion rotation)
         {
-            if (Object.IsNull(original))
-                throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject;
             if ((object)source == null && original is Component)
                 source = ((Component)original).owner;
@@ -58,14 +53,14 @@ namespace UnityEngine
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
             GameObject clone = CloneTree(source, null, map, pairs);
             foreach (KeyValuePair<Component, Component> pair in pairs)
-                CopyFields(pair.Key, pair.Value, map, 0);
+                CopyFields(pair.Key, pair.Value, map);
 
             clone.name = source.name + "(Clone)";
             Transform t = clone.transformComponent;
             Transform s = source.transformComponent;
-            t.m_LocalPosition = placed ? position : s.position;
-            t.m_LocalRotation = placed ? rotation : s.rotation;
-            t.m_LocalScale = s.m_LocalScale;
+            t.localPositionValue = placed ? position : s.position;
+            t.localRotationValue = placed ? rotation : s.rotation;
+            t.localScaleValue = s.localScaleValue;
 
             Engine.version++;
             foreach (GameObject go in clone.Hierarchy())
@@ -89,9 +84,9 @@ namespace UnityEngine
 
             Transform st = source.transformComponent;
             Transform t = go.transformComponent;
-            t.m_LocalPosition = st.m_LocalPosition;
-            t.m_LocalRotation = st.m_LocalRotation;
-            t.m_LocalScale = st.m_LocalScale;
+            t.localPositionValue = st.localPositionValue;
+            t.localRotationValue = st.localRotationValue;
+            t.localScaleValue = st.localScaleValue;
             map[st] = t;
             if ((object)parent != null)
             {
@@ -118,54 +113,26 @@ namespace UnityEngine
             return go;
         }
 
-        // Materials, textures, clips and other plain engine objects: a member copy with its own
-        // collections.
+        // Materials (the only plain engine objects cloned): a member copy.
         static Object ClonePlain(Object original)
         {
             Object copy = (Object)memberwiseClone.Invoke(original, null);
-            for (Type t = original.GetType(); t != null && t != typeof(object); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    object v = f.GetValue(copy);
-                    object copied = CopyCollection(v);
-                    if (!ReferenceEquals(copied, v))
-                        f.SetValue(copy, copied);
-                }
-            }
             copy.name = original.name + "(Clone)";
             return copy;
         }
 
-        static object CopyCollection(object v)
-        {
-            if (v == null)
-                return null;
-            Array array = v as Array;
-            if (array != null)
-                return array.Clone();
-            Type t = v.GetType();
-            if (t.IsGenericType)
-            {
-                Type def = t.GetGenericTypeDefinition();
-                if (def == typeof(List<>) || def == typeof(Dictionary<,>) || def == typeof(HashSet<>))
-                    return Activator.CreateInstance(t, v);
-            }
-            return v;
-        }
-
         // ---- field copying ----
 
-        static void CopyFields(object source, object target, Dictionary<Object, Object> map, int depth)
+        static void CopyFields(Component source, Component target, Dictionary<Object, Object> map)
         {
             foreach (FieldPlan plan in PlanFor(source.GetType()))
             {
                 object value = plan.field.GetValue(source);
-                plan.field.SetValue(target, CopyValue(value, plan.kind, plan.field.FieldType, plan.elementType, plan.elementKind, map, depth));
+                plan.field.SetValue(target, CopyValue(value, plan.kind, plan.field.FieldType, plan.elementType, plan.elementKind, map));
             }
         }
 
-        static object CopyValue(object value, Kind kind, Type type, Type elementType, Kind elementKind, Dictionary<Object, Object> map, int depth)
+        static object CopyValue(object value, Kind kind, Type type, Type elementType, Kind elementKind, Dictionary<Object, Object> map)
         {
             switch (kind)
             {
@@ -187,7 +154,7 @@ namespace UnityEngine
                         int n = source == null ? 0 : source.Length;
                         Array copy = Array.CreateInstance(elementType, n);
                         for (int i = 0; i < n; i++)
-                            copy.SetValue(CopyValue(source.GetValue(i), elementKind, elementType, null, Kind.None, map, depth + 1), i);
+                            copy.SetValue(CopyValue(source.GetValue(i), elementKind, elementType, null, Kind.None, map), i);
                         return copy;
                     }
                 case Kind.List:
@@ -197,39 +164,7 @@ namespace UnityEngine
                         if (source != null)
                         {
                             foreach (object item in source)
-                                copy.Add(CopyValue(item, elementKind, elementType, null, Kind.None, map, depth + 1));
-                        }
-                        return copy;
-                    }
-                case Kind.Serializable:
-                    {
-                        if (depth > MaxDepth)
-                            return null;
-                        object copy;
-                        try
-                        {
-                            copy = Activator.CreateInstance(type, true);
-                        }
-                        catch (MissingMethodException)
-                        {
-                            return value;
-                        }
-                        if (value != null)
-                            CopyFields(value, copy, map, depth + 1);
-                        return copy;
-                    }
-                case Kind.EngineValue:
-                    {
-                        if (value == null)
-                            return null;
-                        object copy = memberwiseClone.Invoke(value, null);
-                        for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-                        {
-                            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                            {
-                                if (f.FieldType.IsArray)
-                                    f.SetValue(copy, CopyCollection(f.GetValue(copy)));
-                            }
+                                copy.Add(CopyValue(item, elementKind, elementType, null, Kind.None, map));
                         }
                         return copy;
                     }
@@ -286,8 +221,6 @@ namespace UnityEngine
                 return Kind.Plain;
             if (type == typeof(string))
                 return Kind.String;
-            if (typeof(Delegate).IsAssignableFrom(type))
-                return Kind.None;
             if (typeof(Object).IsAssignableFrom(type))
                 return Kind.ObjectRef;
             if (type.IsValueType)
@@ -296,14 +229,7 @@ namespace UnityEngine
                 return type.GetArrayRank() == 1 && IsElementKind(KindOf(type.GetElementType())) ? Kind.Array : Kind.None;
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
                 return IsElementKind(KindOf(type.GetGenericArguments()[0])) ? Kind.List : Kind.None;
-            if (!type.IsClass || type.IsAbstract || type.IsGenericType)
-                return Kind.None;
-            if (type.Assembly == engineAssembly)
-                return type.IsDefined(typeof(SerializableAttribute), false) ? Kind.EngineValue : Kind.None;
-            if (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly
-                && (type.Namespace == null || !type.Namespace.StartsWith("System")))
-                return Kind.Serializable;
-            return Kind.None;
+            return type == typeof(AnimationCurve) ? Kind.Plain : Kind.None;
         }
 
         static bool IsElementKind(Kind kind)

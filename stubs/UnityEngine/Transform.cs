@@ -1,6 +1,6 @@
 // Stand-in for Unity's Transform: local position, rotation and scale under a parent, the world
 // pose derived from them, direction and point conversions, Rotate, RotateAround, parent (setting it
-// keeps the world pose), Find(path), and foreach over the children.
+// keeps the world pose), Find(name), and foreach over the children.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -8,9 +8,9 @@ namespace UnityEngine
 {
     public class Transform : Component, IEnumerable
     {
-        internal Vector3 m_LocalPosition = Vector3.zero;
-        internal Quaternion m_LocalRotation = Quaternion.identity;
-        internal Vector3 m_LocalScale = Vector3.one;
+        internal Vector3 localPositionValue = Vector3.zero;
+        internal Quaternion localRotationValue = Quaternion.identity;
+        internal Vector3 localScaleValue = Vector3.one;
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
 
@@ -22,40 +22,40 @@ namespace UnityEngine
 
         public Vector3 localPosition
         {
-            get { return m_LocalPosition; }
-            set { m_LocalPosition = value; }
+            get { return localPositionValue; }
+            set { localPositionValue = value; }
         }
 
         public Quaternion localRotation
         {
-            get { return m_LocalRotation; }
-            set { m_LocalRotation = value; }
+            get { return localRotationValue; }
+            set { localRotationValue = value; }
         }
 
         public Vector3 localScale
         {
-            get { return m_LocalScale; }
-            set { m_LocalScale = value; }
+            get { return localScaleValue; }
+            set { localScaleValue = value; }
         }
 
         public Vector3 localEulerAngles
         {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
+            get { return localRotationValue.eulerAngles; }
+            set { localRotationValue = Quaternion.Euler(value); }
         }
 
         // ---- world pose ----
 
         public Vector3 position
         {
-            get { return (object)parentTransform == null ? m_LocalPosition : parentTransform.TransformPoint(m_LocalPosition); }
-            set { m_LocalPosition = (object)parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+            get { return (object)parentTransform == null ? localPositionValue : parentTransform.TransformPoint(localPositionValue); }
+            set { localPositionValue = (object)parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
-            get { return (object)parentTransform == null ? m_LocalRotation : parentTransform.rotation * m_LocalRotation; }
-            set { m_LocalRotation = (object)parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+            get { return (object)parentTransform == null ? localRotationValue : parentTransform.rotation * localRotationValue; }
+            set { localRotationValue = (object)parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
         public Vector3 eulerAngles
@@ -67,7 +67,7 @@ namespace UnityEngine
         // The world scale, ignoring the skew that rotated non-uniform parents would give.
         internal Vector3 lossyScale
         {
-            get { return (object)parentTransform == null ? m_LocalScale : Vector3.Scale(parentTransform.lossyScale, m_LocalScale); }
+            get { return (object)parentTransform == null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue); }
         }
 
         public Vector3 forward
@@ -89,7 +89,7 @@ namespace UnityEngine
         {
             get
             {
-                Matrix4x4 local = Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
+                Matrix4x4 local = Matrix4x4.TRS(localPositionValue, localRotationValue, localScaleValue);
                 return (object)parentTransform == null ? local : parentTransform.localToWorldMatrix * local;
             }
         }
@@ -98,15 +98,15 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 position)
         {
-            Vector3 p = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, position);
+            Vector3 p = localPositionValue + localRotationValue * Vector3.Scale(localScaleValue, position);
             return (object)parentTransform == null ? p : parentTransform.TransformPoint(p);
         }
 
         public Vector3 InverseTransformPoint(Vector3 position)
         {
             Vector3 p = (object)parentTransform == null ? position : parentTransform.InverseTransformPoint(position);
-            Vector3 v = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
-            return new Vector3(Divide(v.x, m_LocalScale.x), Divide(v.y, m_LocalScale.y), Divide(v.z, m_LocalScale.z));
+            Vector3 v = Quaternion.Inverse(localRotationValue) * (p - localPositionValue);
+            return new Vector3(Divide(v.x, localScaleValue.x), Divide(v.y, localScaleValue.y), Divide(v.z, localScaleValue.z));
         }
 
         static float Divide(float a, float b)
@@ -129,7 +129,7 @@ namespace UnityEngine
         // Rotates by these Euler angles (degrees) about the object's own axes.
         public void Rotate(Vector3 eulerAngles)
         {
-            m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulerAngles);
+            localRotationValue = localRotationValue * Quaternion.Euler(eulerAngles);
         }
 
         // The old two-argument form: turns by angle radians about a world axis through the object's
@@ -144,23 +144,15 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value, true); }
+            set { SetParent(value); }
         }
 
-        internal void SetParent(Transform newParent, bool keepWorldPose)
+        void SetParent(Transform newParent)
         {
             if (IsNull(newParent))
                 newParent = null;
             if ((object)newParent == (object)parentTransform)
                 return;
-            for (Transform t = newParent; (object)t != null; t = t.parentTransform)
-            {
-                if ((object)t == this)
-                {
-                    Debug.LogError("Cannot make '" + name + "' a child of its own descendant '" + newParent.name + "'");
-                    return;
-                }
-            }
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
             Vector3 worldScale = lossyScale;
@@ -170,46 +162,28 @@ namespace UnityEngine
             if ((object)newParent != null)
                 newParent.children.Add(this);
             Engine.version++;
-            if (keepWorldPose)
+            position = worldPosition;
+            rotation = worldRotation;
+            if ((object)newParent == null)
             {
-                position = worldPosition;
-                rotation = worldRotation;
-                if ((object)newParent == null)
-                {
-                    m_LocalScale = worldScale;
-                }
-                else
-                {
-                    Vector3 ps = newParent.lossyScale;
-                    m_LocalScale = new Vector3(Divide(worldScale.x, ps.x), Divide(worldScale.y, ps.y), Divide(worldScale.z, ps.z));
-                }
+                localScaleValue = worldScale;
+            }
+            else
+            {
+                Vector3 ps = newParent.lossyScale;
+                localScaleValue = new Vector3(Divide(worldScale.x, ps.x), Divide(worldScale.y, ps.y), Divide(worldScale.z, ps.z));
             }
         }
 
-        // A child by name, or a descendant by path ("Panel/Label"); inactive ones too.
+        // A child by name; inactive ones too.
         public Transform Find(string name)
         {
-            if (name == null)
-                return null;
-            Transform current = this;
-            foreach (string part in name.Split('/'))
+            foreach (Transform child in children)
             {
-                if (part.Length == 0)
-                    continue;
-                Transform next = null;
-                foreach (Transform child in current.children)
-                {
-                    if (!child.destroyed && child.name == part)
-                    {
-                        next = child;
-                        break;
-                    }
-                }
-                if ((object)next == null)
-                    return null;
-                current = next;
+                if (!child.destroyed && child.name == name)
+                    return child;
             }
-            return current;
+            return null;
         }
 
         // foreach over a Transform gives its children (as they were when the loop began).
