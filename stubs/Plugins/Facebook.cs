@@ -24,13 +24,13 @@ namespace Prime31 {
         // The local user signs in; loginSucceededEvent follows on the next frame, as the native
         // dialog answers.
         public static void loginWithRequestedPermissions(string[] permissions) {
-            Debug.Log("facebook: login with permissions " + string.Join(",", permissions ?? new string[0]));
+            Debug.Log("facebook: login with permissions " + string.Join(",", permissions));
             FacebookManager.current.RequestLogin();
         }
 
+        // Asked once loginSucceededEvent was raised, so the manager is there.
         public static string getAccessToken() {
-            FacebookManager manager = FacebookManager.live;
-            return manager != null ? manager.accessToken : null;
+            return FacebookManager.live.accessToken;
         }
 
         public static bool isSessionValid() {
@@ -47,10 +47,8 @@ namespace Prime31 {
 
         public static void showDialog(string dialogType, Dictionary<string, string> options) {
             List<string> parts = new List<string>();
-            if (options != null) {
-                foreach (KeyValuePair<string, string> pair in options)
-                    parts.Add(pair.Key + "=" + pair.Value);
-            }
+            foreach (KeyValuePair<string, string> pair in options)
+                parts.Add(pair.Key + "=" + pair.Value);
             Debug.Log("facebook: dialog " + dialogType + " (" + string.Join(", ", parts.ToArray()) + ")");
         }
     }
@@ -62,17 +60,16 @@ namespace Prime31 {
 
         public const string userId = "1";
         public const string userName = "Player";
+        internal const string appAccessToken = "app-token";
 
         static FacebookManager instance;
 
         internal string appId = "";
         internal string accessToken;
-        internal string appAccessToken;
         internal readonly Dictionary<string, int> scores = new Dictionary<string, int>();
         internal readonly List<string> achievements = new List<string>();
         internal readonly Dictionary<string, List<string>> earned = new Dictionary<string, List<string>>();
         int loginFrame = -1;
-        int sessions;
 
         // The manager of this run, or null when none was made since the engine started.
         internal static FacebookManager live {
@@ -99,9 +96,7 @@ namespace Prime31 {
         protected void Update() {
             if (loginFrame >= 0 && Time.frameCount > loginFrame) {
                 loginFrame = -1;
-                sessions++;
-                accessToken = "user-token-" + sessions;
-                appAccessToken = "app-token-" + sessions;
+                accessToken = "user-token";
                 Debug.Log("facebook: logged in as " + userName);
                 if (loginSucceededEvent != null)
                     loginSucceededEvent();
@@ -132,97 +127,50 @@ namespace Prime31 {
         }
 
         public void graphRequest(string path, HTTPVerb verb, Dictionary<string, object> parameters, Action<string, object> completionHandler) {
-            string error = null;
-            object result = null;
-            try {
-                result = answer(path ?? "", verb, parameters ?? new Dictionary<string, object>());
-            } catch (GraphError e) {
-                error = e.Message;
-            }
-            Debug.Log("facebook: " + verb + " " + path + (error != null ? " -> error: " + error : ""));
-            if (completionHandler != null)
-                completionHandler(error, result);
-        }
-
-        class GraphError : Exception {
-            public GraphError(string message) : base(message) {
-            }
-        }
-
-        static object answer(string path, HTTPVerb verb, Dictionary<string, object> parameters) {
             FacebookManager graph = FacebookManager.live;
-            if (graph == null || graph.accessToken == null)
-                throw new GraphError("no session: sign in first");
-            object token;
-            if (parameters.TryGetValue("access_token", out token) && token != null
-                    && !token.Equals(graph.accessToken) && !token.Equals(graph.appAccessToken))
-                throw new GraphError("invalid access token");
+            if (graph == null || graph.accessToken == null) {
+                Debug.Log("facebook: " + verb + " " + path + " -> error: no session");
+                completionHandler("no session: sign in first", null);
+                return;
+            }
+            Debug.Log("facebook: " + verb + " " + path);
+            completionHandler(null, answer(graph, path, verb, parameters));
+        }
 
-            string[] parts = path.Trim('/').Split('/');
-            string first = parts[0];
-            string edge = parts.Length > 1 ? parts[1] : null;
-            if (parts.Length > 2)
-                throw new GraphError("unknown path " + path);
-
-            if (first == "oauth" && edge == "access_token" && verb == HTTPVerb.GET)
-                return "access_token=" + graph.appAccessToken;
-
-            if (first == "achievements" && edge == null && verb == HTTPVerb.GET)
-                return usersAchievements(graph, parameters);
-
-            if (first == graph.appId && edge == "scores" && verb == HTTPVerb.GET)
+        // The paths of the app are matched first; the others are the user's.
+        static object answer(FacebookManager graph, string path, HTTPVerb verb, Dictionary<string, object> parameters) {
+            if (path == "oauth/access_token")
+                return "access_token=" + FacebookManager.appAccessToken;
+            if (path == "/achievements")
+                return usersAchievements(graph, (string)parameters["ids"]);
+            if (path == graph.appId + "/scores")
                 return appScores(graph);
-
-            if (first == graph.appId && edge == "achievements") {
+            if (path == graph.appId + "/achievements") {
                 if (verb == HTTPVerb.GET)
                     return appAchievements(graph);
-                string url = stringParameter(parameters, "achievement");
-                if (!graph.achievements.Contains(url))
-                    graph.achievements.Add(url);
+                string registered = (string)parameters["achievement"];
+                if (!graph.achievements.Contains(registered))
+                    graph.achievements.Add(registered);
                 return true;
             }
-
-            if (isUser(graph, first)) {
-                if (edge == null && verb == HTTPVerb.GET)
-                    return user();
-                if (edge == "friends" && verb == HTTPVerb.GET)
-                    return list(new ArrayList());
-                if (edge == "scores" && verb == HTTPVerb.POST) {
-                    string score = stringParameter(parameters, "score");
-                    int value;
-                    if (!int.TryParse(score, out value))
-                        throw new GraphError("score is not a number: " + score);
-                    graph.scores[FacebookManager.userId] = value;
-                    return true;
-                }
-                if (edge == "achievements" && verb == HTTPVerb.POST) {
-                    string url = stringParameter(parameters, "achievement");
-                    if (!graph.achievements.Contains(url))
-                        throw new GraphError("achievement not registered for the app: " + url);
-                    List<string> urls;
-                    if (!graph.earned.TryGetValue(FacebookManager.userId, out urls)) {
-                        urls = new List<string>();
-                        graph.earned[FacebookManager.userId] = urls;
-                    }
-                    if (!urls.Contains(url))
-                        urls.Add(url);
-                    Hashtable posted = new Hashtable();
-                    posted["id"] = FacebookManager.userId + "_" + urls.IndexOf(url);
-                    return posted;
-                }
+            if (path == "me")
+                return user();
+            if (path.EndsWith("/friends"))
+                return list(new ArrayList());
+            if (path.EndsWith("/scores")) {
+                graph.scores[FacebookManager.userId] = int.Parse((string)parameters["score"]);
+                return true;
             }
-            throw new GraphError("unknown path " + verb + " " + path);
-        }
-
-        static bool isUser(FacebookManager graph, string id) {
-            return id == "me" || id == FacebookManager.userId;
-        }
-
-        static string stringParameter(Dictionary<string, object> parameters, string key) {
-            object value;
-            if (!parameters.TryGetValue(key, out value) || value == null)
-                throw new GraphError("missing parameter " + key);
-            return value.ToString();
+            // <user>/achievements: the user earns one.
+            string url = (string)parameters["achievement"];
+            List<string> urls;
+            if (!graph.earned.TryGetValue(FacebookManager.userId, out urls)) {
+                urls = new List<string>();
+                graph.earned[FacebookManager.userId] = urls;
+            }
+            if (!urls.Contains(url))
+                urls.Add(url);
+            return true;
         }
 
         static Hashtable user() {
@@ -232,85 +180,66 @@ namespace Prime31 {
             return user;
         }
 
-        static Hashtable application(FacebookManager graph) {
-            Hashtable app = new Hashtable();
-            app["id"] = graph.appId;
-            return app;
-        }
-
         static Hashtable list(ArrayList data) {
             Hashtable hash = new Hashtable();
             hash["data"] = data;
             return hash;
         }
 
-        // The scores posted, highest first: { data: [ { user: { id, name }, score, application } ] }.
+        // The scores posted: { data: [ { user: { id, name }, score } ] }.
         static Hashtable appScores(FacebookManager graph) {
-            List<KeyValuePair<string, int>> entries = new List<KeyValuePair<string, int>>(graph.scores);
-            entries.Sort((a, b) => b.Value.CompareTo(a.Value));
             ArrayList data = new ArrayList();
-            foreach (KeyValuePair<string, int> entry in entries) {
+            foreach (int value in graph.scores.Values) {
                 Hashtable score = new Hashtable();
                 score["user"] = user();
-                score["score"] = (double)entry.Value;
-                score["application"] = application(graph);
+                score["score"] = (double)value;
                 data.Add(score);
             }
             return list(data);
         }
 
-        // The achievements registered for the app, in order:
-        // { data: [ { id, url, title, description, image: [ { url } ] } ] }.
+        // The achievements registered for the app, in order. Title and image are made from the
+        // url: { data: [ { id, url, title, description, image: [ { url } ] } ] }.
         static Hashtable appAchievements(FacebookManager graph) {
             ArrayList data = new ArrayList();
-            foreach (string url in graph.achievements)
-                data.Add(achievement(graph, url));
+            foreach (string url in graph.achievements) {
+                string page = url.Substring(url.LastIndexOf('/') + 1);
+                int dot = page.LastIndexOf('.');
+                string title = dot > 0 ? page.Substring(0, dot) : page;
+
+                Hashtable image = new Hashtable();
+                image["url"] = url.Substring(0, url.Length - page.Length) + title + ".png";
+                ArrayList images = new ArrayList();
+                images.Add(image);
+
+                Hashtable achievement = new Hashtable();
+                achievement["id"] = graph.appId + "_" + data.Count;
+                achievement["url"] = url;
+                achievement["title"] = title;
+                achievement["description"] = "";
+                achievement["image"] = images;
+                data.Add(achievement);
+            }
             return list(data);
         }
 
-        // Title and image are made from the url: a page without Open Graph data.
-        static Hashtable achievement(FacebookManager graph, string url) {
-            string page = url;
-            int slash = page.LastIndexOf('/');
-            if (slash >= 0)
-                page = page.Substring(slash + 1);
-            int dot = page.LastIndexOf('.');
-            string title = dot > 0 ? page.Substring(0, dot) : page;
-            string baseUrl = url.Substring(0, url.Length - page.Length);
-
-            Hashtable image = new Hashtable();
-            image["url"] = baseUrl + title + ".png";
-            ArrayList images = new ArrayList();
-            images.Add(image);
-
-            Hashtable achievement = new Hashtable();
-            achievement["id"] = graph.appId + "_" + graph.achievements.IndexOf(url);
-            achievement["url"] = url;
-            achievement["title"] = title;
-            achievement["description"] = "";
-            achievement["type"] = "game.achievement";
-            achievement["image"] = images;
-            return achievement;
-        }
-
-        // The achievements each of the users in "ids" earned:
-        // { <id>: { achievements: { data: [ { from, application, achievement } ] } } }.
-        static Hashtable usersAchievements(FacebookManager graph, Dictionary<string, object> parameters) {
+        // The achievements each of the users in ids earned:
+        // { <id>: { achievements: { data: [ { from: { id }, application: { id }, achievement: { url } } ] } } }.
+        static Hashtable usersAchievements(FacebookManager graph, string ids) {
             Hashtable result = new Hashtable();
-            foreach (string raw in stringParameter(parameters, "ids").Split(',')) {
-                string id = raw.Trim();
-                if (id.Length == 0)
-                    continue;
-                if (!isUser(graph, id))
-                    throw new GraphError("unknown user " + id);
+            foreach (string id in ids.Split(',')) {
                 ArrayList data = new ArrayList();
                 List<string> urls;
-                if (graph.earned.TryGetValue(FacebookManager.userId, out urls)) {
+                if (graph.earned.TryGetValue(id == "me" ? FacebookManager.userId : id, out urls)) {
                     foreach (string url in urls) {
+                        Hashtable app = new Hashtable();
+                        app["id"] = graph.appId;
+                        Hashtable achievement = new Hashtable();
+                        achievement["url"] = url;
                         Hashtable earned = new Hashtable();
                         earned["from"] = user();
-                        earned["application"] = application(graph);
-                        earned["achievement"] = achievement(graph, url);
+                        earned["application"] = app;
+                        earned["achievement"] = achievement;
                         data.Add(earned);
                     }
                 }
