@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
@@ -14,10 +14,7 @@ namespace UnityEngine
         internal readonly int id = ++lastId;
 
         // This collider in world space: a box (center and three half-edge vectors) or a sphere.
-        internal virtual Shape GetShape()
-        {
-            return Shape.Box(transform, Vector3.zero, Vector3.zero);
-        }
+        internal abstract Shape GetShape();
 
         // The first Rigidbody on this object or one of its parents, as Unity attaches it.
         internal Rigidbody attachedRigidbody

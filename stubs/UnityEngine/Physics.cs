@@ -42,7 +42,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+        static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         static readonly bool[,] ignored = new bool[32, 32];
 
@@ -88,8 +88,6 @@ namespace UnityEngine
         // project's collision matrix does. Ray tests are not affected.
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
-            if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
-                throw new ArgumentException("Layer numbers must be between 0 and 31");
             ignored[layer1, layer2] = ignore;
             ignored[layer2, layer1] = ignore;
         }
@@ -292,94 +290,53 @@ namespace UnityEngine
                 }
                 foreach (Entry e in own)
                     e.shape = e.collider.GetShape();
-                // Colliders it is already inside do not hold it.
+                // Colliders it is already inside do not hold it, unless it rests against them.
                 List<Entry> free = new List<Entry>();
                 foreach (Entry o in others)
                 {
-                    if (own.Count == 0 || !Overlaps(own, o, Vector3.zero))
+                    if (body.contacts.Contains(o.collider) || !Overlaps(own, o, Vector3.zero))
                         free.Add(o);
                 }
 
                 if (spin.sqrMagnitude > 0f)
                 {
-                    Quaternion before = t.rotation;
-                    t.rotation = Quaternion.AngleAxis(spin.magnitude * dt * Mathf.Rad2Deg, spin.normalized) * before;
+                    t.rotation = Quaternion.AngleAxis(spin.magnitude * dt * Mathf.Rad2Deg, spin.normalized) * t.rotation;
                     foreach (Entry e in own)
                         e.shape = e.collider.GetShape();
-                    bool turnedInto = false;
-                    foreach (Entry o in free)
-                    {
-                        if (Overlaps(own, o, Vector3.zero))
-                        {
-                            turnedInto = true;
-                            break;
-                        }
-                    }
-                    if (turnedInto)
-                    {
-                        t.rotation = before;
-                        body.angularVelocityValue = Vector3.zero;
-                        foreach (Entry e in own)
-                            e.shape = e.collider.GetShape();
-                    }
                 }
                 if (delta.sqrMagnitude == 0f)
                     continue;
 
                 Collider blocker = null;
                 float reach = 1f;
-                if (own.Count > 0)
+                foreach (Entry o in free)
                 {
-                    foreach (Entry o in free)
+                    if (Overlaps(own, o, delta))
                     {
-                        if (Overlaps(own, o, delta))
-                        {
-                            blocker = o.collider;
-                            break;
-                        }
-                    }
-                    if (blocker != null)
-                    {
-                        // The furthest part of the move that touches none of them.
-                        float lo = 0f, hi = 1f;
-                        for (int k = 0; k < 12; k++)
-                        {
-                            float mid = (lo + hi) * 0.5f;
-                            bool hit = false;
-                            foreach (Entry o in free)
-                            {
-                                if (Overlaps(own, o, delta * mid))
-                                {
-                                    hit = true;
-                                    blocker = o.collider;
-                                    break;
-                                }
-                            }
-                            if (hit) hi = mid; else lo = mid;
-                        }
-                        reach = lo;
+                        blocker = o.collider;
+                        break;
                     }
                 }
-                else
+                if (blocker != null)
                 {
-                    // A body with no solid collider of its own is a point on the ray of its move.
-                    float length = delta.magnitude;
-                    Ray ray = new Ray(t.position, delta);
-                    float best = length;
-                    foreach (Entry o in free)
+                    // The furthest part of the move that touches none of them.
+                    float lo = 0f, hi = 1f;
+                    for (int k = 0; k < 12; k++)
                     {
-                        if (Ignored(body.gameObject.layer, o.collider))
-                            continue;
-                        float d;
-                        Vector3 n;
-                        if (o.shape.Raycast(ray.origin, ray.direction, best, 0f, out d, out n))
+                        float mid = (lo + hi) * 0.5f;
+                        bool hit = false;
+                        foreach (Entry o in free)
                         {
-                            best = d;
-                            blocker = o.collider;
+                            if (Overlaps(own, o, delta * mid))
+                            {
+                                hit = true;
+                                blocker = o.collider;
+                                break;
+                            }
                         }
+                        if (hit) hi = mid; else lo = mid;
                     }
-                    if (blocker != null)
-                        reach = best / length;
+                    reach = lo;
                 }
 
                 t.position = t.position + delta * reach;
@@ -403,11 +360,6 @@ namespace UnityEngine
                         blocker.gameObject.SendMessage("OnCollisionEnter", new Collision(-impact), SendMessageOptions.DontRequireReceiver);
                 }
             }
-        }
-
-        static bool Ignored(int layerOf, Collider other)
-        {
-            return ignored[layerOf & 31, other.gameObject.layer & 31];
         }
 
         static bool Overlaps(List<Entry> own, Entry other, Vector3 offset)
