@@ -95,7 +95,7 @@ public class App : MonoBehaviour
 	}
 	
 	private void setTimeScale(float targetScale, float duration){
-		StopCoroutine("updateTime");
+		StopAllCoroutines();
 		StartCoroutine(updateTime(targetScale, duration));
 	}
 	

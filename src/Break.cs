@@ -14,7 +14,7 @@ public class Break : MonoBehaviour
 		Destroy(this, time);
 		Destroy(rigidbody, time);
 		Destroy(collider, time);
-		Destroy(transform, time);
-		Destroy(transform.parent, time);
+		Destroy(gameObject, time);
+		Destroy(transform.parent.gameObject, time);
 	}
 }

@@ -376,6 +376,8 @@ public class Cat : MonoBehaviour {
 				motion2.checkFail = false;
 				motion2.canJump = false;
 				CurrentMotion = CreateComposeMotion(motion, motion2);
+				Destroy(motion.gameObject);
+				Destroy(motion2.gameObject);
 				CurrentMotion.checkBounce = false;
 				CurrentMotion.checkFail = false;
 				CurrentMotion.canJump = false;
@@ -779,11 +781,11 @@ public class Cat : MonoBehaviour {
 				// Drops a physics copy at the worn item's place and removes the copy after five
 				// seconds.
 				var fakeHelm = (Rigidbody)Instantiate(helmetSource, helmet.transform.position, helmet.transform.rotation);
-				Destroy(fakeHelm, 5);
+				Destroy(fakeHelm.gameObject, 5);
 		}
 
 		void dropRocket() {
 				var fakeHelm = (Rigidbody)Instantiate(rocketSource, rocket.transform.position, rocket.transform.rotation);
-				Destroy(fakeHelm, 5);
+				Destroy(fakeHelm.gameObject, 5);
 		}
 }

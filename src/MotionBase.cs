@@ -48,7 +48,7 @@ public class MotionBase : MonoBehaviour
 	
 	public virtual void MotionStop()
 	{
-		
+		CancelInvoke("MotionFinish");
 	}
 	
 	protected Vector3 calculateOffset(Vector3 pos)

@@ -58,6 +58,7 @@ public class Social : MonoBehaviour
 	{
 		FacebookBinding.init(appID);
 		FacebookBinding.loginWithRequestedPermissions(new string[]{"friends_games_activity","publish_actions"});
+		FacebookManager.loginSucceededEvent -= loginSucceeded;
 		FacebookManager.loginSucceededEvent += loginSucceeded;
 	}
 
@@ -140,6 +141,8 @@ public class Social : MonoBehaviour
 				tex=web.texture as Texture;
 				textures[url]=tex;
 			}
+			else
+				textures.Remove(url);
 			complete(tex as Texture);
 		}
 		else

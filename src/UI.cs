@@ -122,7 +122,7 @@ public class UI : MonoBehaviour {
         }
     }
     protected void OnApplicationFocus(bool focus) {
-        if(focus) {
+        if(!focus) {
             Screen.sleepTimeout = 180;
         } else {
             Screen.sleepTimeout = 15;

@@ -84,6 +84,7 @@ public class UIMenu : MonoBehaviour {
 		
 		Google.analytics.logButtonEvent("Like");
 		Social.instance.Like();
+		like.gameObject.SetActiveRecursively(false);
 		moneys.text	= App.Moneys.ToString();
 	}
 	

@@ -85,7 +85,7 @@ public class UIStoreItem : MonoBehaviour, IStoreItem
 	bool canBuy()
 	{
 		var price=item.GetPriceForLevel(item.Level+1);
-		return item.Level<stars.Length-1 && App.Moneys>price;
+		return item.Level<stars.Length-1 && App.Moneys>=price;
 	}
 
 	public void Buy()

@@ -12,6 +12,10 @@ public class UrlButton : MonoBehaviour
 
 	protected void OnClick()
 	{
+#if UNITY_IPHONE
+		Application.OpenURL(urlIos);
+#else
 		Application.OpenURL(urlAndroid);
+#endif
 	}
 }

@@ -142,6 +142,10 @@ public class GameTests : GameTest, IDisposable {
         Run("swipe down");
         Assert.Equal("Slide", Motion);
         Assert.True(Steer(300, () => Motion == "Run" && Cat.CurrentMotion.canJump && !Cat.area.HasTurn()));
+        MotionBase run = Cat.CurrentMotion;
+        run.MotionStop(); // a stopped motion no longer finishes on its timer
+        Run("frames 30");
+        Assert.Same(run, Cat.CurrentMotion);
         Run("swipe left");
         Assert.Equal("Hitch", Motion);
     }

@@ -385,6 +385,7 @@ public class MenuTests : GameTest {
         Assert.True(Shown("UI/MainMenu/Like"));
 
         Press("UI/MainMenu", "Like");
+        Assert.False(Shown("UI/MainMenu/Like"));
         Assert.Equal(300, App.Moneys);
         Assert.Equal("300", Text("UI/MainMenu/Moneys"));
         Assert.True(Logged("open url: https://www.facebook.com/"));
@@ -495,13 +496,13 @@ public class MenuTests : GameTest {
 
     [Fact]
     public void PurchasesNeedTheirPrice() {
-        // An upgrade needs more coins than its price; a cat needs at least its price.
-        LaunchToMenu("moneys", 500);
+        // An upgrade or a cat needs at least its price.
+        LaunchToMenu("moneys", 499);
         Press("UI/MainMenu", "Shop");
         Run("frames 1");
         Assert.False(Shown("UI/Store/Grid/Item001/Buy"));
         Press("UI/Store/Grid/Item001", "Buy");
-        Assert.Equal(500, App.Moneys);
+        Assert.Equal(499, App.Moneys);
         Assert.Equal(0, StoreItem(1).item.Level);
 
         App.Moneys = 2999;

@@ -165,6 +165,11 @@ namespace UnityEngine
             Coroutines.AddInvoke(this, methodName, time, -1f);
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            Coroutines.CancelInvoke(this, methodName);
+        }
+
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Coroutines.AddInvoke(this, methodName, time, repeatRate);

@@ -262,6 +262,15 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
+        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        {
+            foreach (InvokeEntry e in invokes)
+            {
+                if (ReferenceEquals(e.owner, owner) && e.methodName == methodName)
+                    e.cancelled = true;
+            }
+        }
+
         internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
         {
             InvokeEntry e = new InvokeEntry();
