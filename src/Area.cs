@@ -92,7 +92,7 @@ public class Area : MonoBehaviour
 	
 	protected void Start(){
 		gameObject.isStatic = true;
-		gameObject.layer = 9; // Area, Char Interaction
+		gameObject.layer = Consts.AreaLayer; // Area, Char Interaction
 		
 		createCollider();
 		

@@ -23,7 +23,7 @@ public class Bonus : MonoBehaviour {
 				_transform = transform;
 				// Bonuses live on layer 15 as triggers, so the cat passes through them rather than
 				// colliding.
-				gameObject.layer = 15;
+				gameObject.layer = Consts.BonusLayer;
 				collider.isTrigger = true;
 				// Random phase so bonuses side by side do not bob in step.
 				seed = Random.value;
@@ -55,7 +55,7 @@ public class Bonus : MonoBehaviour {
 				}
 				// Only a layer 10 collider on the cat collects at once; any other cat collider
 				// starts the magnet pull when the bonus allows it.
-				if (collider.gameObject.layer == 10) {
+				if (collider.gameObject.layer == Consts.CatLayer) {
 						Take(cat);
 				} else if (magneted) {
 						StartCoroutine(pullTo(cat, cat.transform, 0.33f));

@@ -292,7 +292,7 @@ public class Cat : MonoBehaviour {
 				// from forward.
 				var ray = new Ray(_transform.TransformPoint(new Vector3(0, maxOffset - 0.1f, 0)), _transform.TransformDirection(dir));
 				RaycastHit hit;
-				if (Physics.Raycast(ray, out hit, 3f, 1 << 12)) {
+				if (Physics.Raycast(ray, out hit, 3f, Consts.WallLayerMask)) {
 						if (Vector3.Angle(hit.normal, _transform.forward) > 150) {
 								return true;
 						}
@@ -306,7 +306,7 @@ public class Cat : MonoBehaviour {
 		private RaycastHit GetWall(Vector3 dir) {
 				var ray = new Ray(_transform.TransformPoint(new Vector3(0, maxOffset - 0.1f, 0)), _transform.TransformDirection(dir));
 				RaycastHit hit;
-				if (Physics.Raycast(ray, out hit, 3f, 1 << 12)) {
+				if (Physics.Raycast(ray, out hit, 3f, Consts.WallLayerMask)) {
 						return hit;
 				}
 				return hit;
@@ -611,7 +611,7 @@ public class Cat : MonoBehaviour {
 		public void CheckBounce() {
 				var r = new Ray(root.position, root.forward);
 				RaycastHit hit;
-				if (Physics.Raycast(r, out hit, collideDistance, 1 << 12)) {
+				if (Physics.Raycast(r, out hit, collideDistance, Consts.WallLayerMask)) {
 						bounce(hit);
 				}
 		}
@@ -623,7 +623,7 @@ public class Cat : MonoBehaviour {
 				pos.y ++;
 				var ray = new Ray(pos, Vector3.down);
 				RaycastHit hit;
-				if (Physics.SphereCast(ray, 0.1f, out hit, 3f, 1 << 8)) {
+				if (Physics.SphereCast(ray, 0.1f, out hit, 3f, Consts.LandLayerMask)) {
 						return false;
 				}
 				Fail();

@@ -298,7 +298,7 @@ public class Controller : MonoBehaviour
 			RaycastHit hit;
 			// Layer 12 stops the camera ray so the camera stops short of what it hits within 1.5
 			// units.
-			if (Physics.Raycast(ray, out hit, dist, 1 << 12)) {
+			if (Physics.Raycast(ray, out hit, dist, Consts.WallLayerMask)) {
 				r = hit.point;
 			} else {
 				r = ray.GetPoint(dist);
@@ -326,7 +326,7 @@ public class Controller : MonoBehaviour
 			
 			Vector3 r;
 			RaycastHit hit;
-			if (Physics.Raycast(ray, out hit, dist, 1 << 12)) {
+			if (Physics.Raycast(ray, out hit, dist, Consts.WallLayerMask)) {
 				r = hit.point;
 			} else {
 				r = ray.GetPoint(dist);
@@ -351,7 +351,7 @@ public class Controller : MonoBehaviour
 				Vector3 catOrigin = catTransform.position - cameraTransform.position;
 				catOrigin.y *= 0.5f;
 				Ray ray2 = new Ray(cameraTransform.position, catOrigin);
-				RaycastHit[] hits = Physics.RaycastAll(ray2, 3, 1 << 17);
+				RaycastHit[] hits = Physics.RaycastAll(ray2, 3, 1 << Consts.VisualLayer);
 				foreach (var hit2 in hits) {
 					Transform tree = hit2.collider.transform;
 					StartCoroutine(avoid(cameraTransform, tree));

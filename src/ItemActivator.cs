@@ -29,7 +29,7 @@ public class ItemActivator : MonoBehaviour
 		collider.isTrigger = true;
 		
 		// Layer 11 for the pickup itself, while the icon goes back to layer 0.
-		gameObject.layer = 11;
+		gameObject.layer = Consts.CatDetectorLayer;
 		
 		GameObject icon = (GameObject)Instantiate(item.icon);
 		icon.transform.parent = _transform;

@@ -84,9 +84,9 @@ public class Line : MotionBase
 		Ray ray = new Ray(new Vector3(pos.x, pos.y + 1f, pos.z), Vector3.down);
 		RaycastHit hit;
 		
-		// 256 is a layer mask for layer 8 only; it casts 2 units down from 1 unit above, and if
+		// The mask is layer 8 only; it casts 2 units down from 1 unit above, and if
 		// nothing is hit the position stays unchanged.
-		if (Physics.Raycast(ray, out hit, 2f, 256))
+		if (Physics.Raycast(ray, out hit, 2f, Consts.LandLayerMask))
 		{
 			return hit.point;
 		}

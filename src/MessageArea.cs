@@ -11,7 +11,7 @@ public class MessageArea : MonoBehaviour
 	protected void Start() {
 
 		// Layer 11 is shared with the other trigger zones and obstacles.
-		gameObject.layer = 11;
+		gameObject.layer = Consts.CatDetectorLayer;
 
 		BoxCollider collider = gameObject.GetComponent<BoxCollider>();
 		

@@ -22,7 +22,7 @@ public class MotionArea : MonoBehaviour
 	// Use this for initialization
 	protected void Start() {
 
-		gameObject.layer = 11;
+		gameObject.layer = Consts.CatDetectorLayer;
 
 		BoxCollider collider = gameObject.GetComponent<BoxCollider>();
 		

@@ -12,7 +12,7 @@ public class Obstacle : MonoBehaviour {
 	protected void Start () {
 		useGUILayout = false;
 
-		gameObject.layer = 11;
+		gameObject.layer = Consts.CatDetectorLayer;
 
 		collider.isTrigger = true;
 	}

@@ -57,7 +57,7 @@ public class Path : MonoBehaviour
 		// Must run before the first Extend, because Extend draws prefabs from the turns and
 		// directs pools.
 		updateAreas();
-		if(PlayerPrefs.GetInt("tutorialPassed")==0 || Utils.GetBoolPrefs("ShowTutorial"))
+		if(PlayerPrefs.GetInt("tutorialPassed")==0 || Utils.GetBoolPrefs(Consts.Tutorial))
 		{
 			current=(Area)Instantiate(tutorialArea, _transform.position, transform.rotation);
 		}

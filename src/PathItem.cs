@@ -17,7 +17,7 @@ public class PathItem : MonoBehaviour {
 	{
 		// Adds a child "area" on layer 9 with a 1x4x1 box and an Area component.
 		var go=new GameObject("area");
-		go.layer=9;
+		go.layer=Consts.AreaLayer;
 		var t=go.transform;
 		t.parent=transform;
 		t.localPosition=Vector3.zero;

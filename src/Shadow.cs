@@ -10,7 +10,7 @@ public class Shadow : MonoBehaviour
 		Ray ray = new Ray(transform.position, Vector3.down);
 		RaycastHit hit;
 		// Casts down up to 10 units on layer 8; with no ground the shadow stays where it is.
-		if (Physics.Raycast(ray, out hit, 10f, 1 << 8)) {
+		if (Physics.Raycast(ray, out hit, 10f, Consts.LandLayerMask)) {
 			shadow.position = hit.point + Vector3.up * 0.01f;
 			shadow.parent = hit.collider.transform;
 		} else {

@@ -12,7 +12,7 @@ public class Sign : MonoBehaviour {
 		var trigger=gameObject.AddComponent<SphereCollider>();
 		trigger.radius=4;
 		trigger.isTrigger=true;
-		gameObject.layer=11;
+		gameObject.layer=Consts.CatDetectorLayer;
 	}
 	
 	protected void OnTriggerEnter(Collider coll)

@@ -13,7 +13,7 @@ public class SwipeArea : MonoBehaviour {
 
 	// Use this for initialization
 	protected void Start () {
-		gameObject.layer=11;
+		gameObject.layer=Consts.CatDetectorLayer;
 		var box=gameObject.GetComponent<BoxCollider>();
 		if(!box)
 		{

@@ -18,9 +18,8 @@ public class UIInappItem : MonoBehaviour {
 			InappItem info = ComponentUtils.Clone<InappItem>(item);
 			info.transform.parent 	= holder;
 			info.transform.localPosition = Vector3.zero;
-			// The preview model is moved to layer 31, presumably the layer drawn by the store's
-			// model camera.
-			info.gameObject.layer	= 31;
+			// The preview model is moved to the GUI layer, which the store's camera draws.
+			info.gameObject.layer	= Consts.GuiLayer;
 			info.transform.localRotation = Quaternion.identity;
 			info.transform.localScale = Vector3.one;
 			this.icon	= info.transform;

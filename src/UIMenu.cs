@@ -21,7 +21,7 @@ public class UIMenu : MonoBehaviour {
 		// The intro video plays on the first launch or when the tutorial is requested, and the
 		// first-launch flag is saved before loading.
 		if(PlayerPrefs.GetInt("comixPassed") == 0 || 
-				Utils.GetBoolPrefs("ShowTutorial")) {
+				Utils.GetBoolPrefs(Consts.Tutorial)) {
 			PlayerPrefs.SetInt("comixPassed", 1);
 			PlayerPrefs.Save();
 			App.instance.selectedCat = App.instance.originalCat;

@@ -41,7 +41,7 @@ public class UIStoreItem : MonoBehaviour, IStoreItem
 		icon.transform.parent = holder;
 		icon.transform.localPosition = Vector3.zero;
 		icon.transform.localScale = Vector3.one;
-		icon.layer = 31;
+		icon.layer = Consts.GuiLayer;
 		icon.transform.localRotation = Quaternion.identity;
 
 		updateLevels ();
@@ -73,11 +73,11 @@ public class UIStoreItem : MonoBehaviour, IStoreItem
 		{
 			if (i<=level)
 			{
-				stars[i].spriteName="starOn";
+				stars[i].spriteName=Consts.StarOn;
 			}
 			else
 			{
-				stars[i].spriteName="starOff";
+				stars[i].spriteName=Consts.StarOff;
 			}
 		}
 	}

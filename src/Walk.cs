@@ -73,7 +73,7 @@ public class Walk : MotionBase
 		Ray ray = new Ray(new Vector3(pos.x, pos.y + 1f, pos.z), Vector3.down);
 		RaycastHit hit;
 		
-		if (Physics.Raycast(ray, out hit, 2f, 256))
+		if (Physics.Raycast(ray, out hit, 2f, Consts.LandLayerMask))
 		{
 			return hit.point;
 		}
