@@ -6,8 +6,6 @@ public class Bird : MonoBehaviour {
 		public Transform center;
 		public AudioClip[] tweets;
 		public ParticleEmitter plumes;
-		public Bird() {
-		}
 
 // start is called on the frame when a script is enabled just before
 // any of the update methods is called the first time

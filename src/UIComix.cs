@@ -1,7 +1,6 @@
 using UnityEngine;
 
 public class UIComix : MonoBehaviour {
-	public UIComix() {}
 	
 	protected void Start () {
 		useGUILayout = false;

@@ -36,7 +36,6 @@ public class UIFinishController : MonoBehaviour {
     int coins;
 
     Achivement[] completed;
-	public UIFinishController() {}
 	
 	protected void Start () {
 		useGUILayout = false;
