@@ -130,7 +130,6 @@ public class Area : MonoBehaviour
 			Transform trans = transform;
 			Vector3 a = trans.position;
 			Vector3 b = next[0].position;
-			Vector3 current = a;
 			
 			float step = 0.5f;
 			
@@ -163,7 +162,6 @@ public class Area : MonoBehaviour
 			Transform trans = transform;
 			Vector3 a = trans.position;
 			Vector3 b = next[0].position;
-			Vector3 current = a;
 			
 			float step = 0.7f / (b - a).magnitude;
 			
@@ -175,7 +173,6 @@ public class Area : MonoBehaviour
 					offsetX = bonusesCurveX.Evaluate(i);
 				v += transform.right * offsetX * 0.5f; // зигзаг
 				handler(v);
-				current = v;
 				i += step;
 			}
 		}

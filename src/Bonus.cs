@@ -30,7 +30,6 @@ public class Bonus : MonoBehaviour {
 		}
 
 		public void Take(Cat cat) {
-				var trans = transform;
 				// Notifies listeners before the object is destroyed, while its fields can still be
 				// read.
 				Messenger<Bonus>.Invoke("BonusTake", this);
@@ -41,7 +40,7 @@ public class Bonus : MonoBehaviour {
 								explosion.Clone(transform.position, Quaternion.identity);
 						}
 				}
-				SfxQueue.PlayClipAtPoint(takes, trans.position);
+				SfxQueue.PlayClipAtPoint(takes, transform.position);
 				if (!string.IsNullOrEmpty(notificationText)) {
 						Messenger<Notification>.Invoke("Notification", new Notification() { text = notificationText, spriteName = notificationImage });
 				}

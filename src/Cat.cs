@@ -333,10 +333,6 @@ public class Cat : MonoBehaviour {
 
 		private void turn1(int multiplier, Transform next) {
 				var pos = _transform.position;
-				var trans = _transform;
-				var newPos = trans.InverseTransformPoint(next.position + next.right * offsetX * maxOffset);
-				newPos.x = multiplier * 1.5f;
-				newPos.y = 0;
 				var nextPos = next.position + next.right * offsetX * maxOffset;
 				nextPos = GetFloor(nextPos);
 				// Duration grows with distance: 0.15 seconds per unit, so a 10 unit turn takes 1.5

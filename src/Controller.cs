@@ -126,7 +126,6 @@ public class Controller : MonoBehaviour
 					Achivement achive = (Achivement)Instantiate(ach);
 					achive.transform.parent = transform;
 					achive.gameObject.isStatic = true;
-					DistanceChecker dist = ach.GetComponent<DistanceChecker>();
 				}
 			}
 		}
@@ -305,11 +304,8 @@ public class Controller : MonoBehaviour
 			}
 			r.y = 2f;
 			
-			Vector3 camPos = cameraTransform.position;
-			Vector3 vector = r;
-			cameraTransform.position = vector;
-			Quaternion rot = Quaternion.LookRotation(trans.forward);
-			cameraTransform.rotation = rot;
+			cameraTransform.position = r;
+			cameraTransform.rotation = Quaternion.LookRotation(trans.forward);
 		}
 	}
 	
@@ -334,8 +330,7 @@ public class Controller : MonoBehaviour
 			r.y = 1.6f;
 			
 			Vector3 camPos = cameraTransform.position;
-			Vector3 vector = Vector3.SmoothDamp(camPos, r, ref cameraVeclocity, 0.5f);
-			cameraTransform.position = vector;
+			cameraTransform.position = Vector3.SmoothDamp(camPos, r, ref cameraVeclocity, 0.5f);
 			
 			Vector3 catPos = catTransform.position;
 			catPosition.x = catPos.x;

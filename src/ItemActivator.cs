@@ -54,13 +54,13 @@ public class ItemActivator : MonoBehaviour
 	
 	private IEnumerator wave()
 	{
-		float rand = UnityEngine.Random.value;
+		float rand = Random.value;
 		Transform trans = transform;
-		trans.Rotate(UnityEngine.Vector3.up * UnityEngine.Random.Range(0,360));
+		trans.Rotate(Vector3.up * Random.Range(0,360));
 		while (true) {
 			
 			trans.position = origin + 0.15f * Vector3.up * Mathf.Sin(Time.time * 5f + rand);
-			trans.Rotate(UnityEngine.Vector3.up * Time.deltaTime * 90);
+			trans.Rotate(Vector3.up * Time.deltaTime * 90);
 			yield return new WaitForEndOfFrame();
 		}
 	}

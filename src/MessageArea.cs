@@ -29,8 +29,6 @@ public class MessageArea : MonoBehaviour
 	{
 		Gizmos.color = new Color(0f, 1.0f, 1.0f, 0.2f);
 		Gizmos.matrix = transform.localToWorldMatrix;
-		
-		BoxCollider collider = GetComponent<BoxCollider>();
 	
 		Gizmos.DrawCube(Vector3.zero, new Vector3(1.5f, 4, 1.5f));
 	}

@@ -40,8 +40,6 @@ public class MotionArea : MonoBehaviour
 	{
 		Gizmos.color = new Color(0f, 0f, 1.0f, 0.2f);
 		Gizmos.matrix = transform.localToWorldMatrix;
-		
-		BoxCollider collider = GetComponent<BoxCollider>();
 
 		Gizmos.DrawCube(Vector3.zero, new Vector3(1.2f, 4, 2.5f));
 	}

@@ -138,7 +138,7 @@ public class Social : MonoBehaviour
 
 			if (string.IsNullOrEmpty(web.error))
 			{
-				tex=web.texture as Texture;
+				tex=web.texture;
 				textures[url]=tex;
 			}
 			else

@@ -220,7 +220,6 @@ public class Swipe : MonoBehaviour {
 		
 		public FingerGestures.SwipeDirection GetDirection(float min, float angle)
 		{
-			var time=Time.realtimeSinceStartup-start;
 			var len=currentPosition-startPosition;
 			var magnitude=len.sqrMagnitude;
 			if(magnitude>min*min)

@@ -41,7 +41,6 @@ public class SwipeArea : MonoBehaviour {
 	{
 		Gizmos.color=new Color(0,0,1,0.2f);
 		Gizmos.matrix=transform.localToWorldMatrix;
-		var box=GetComponent<BoxCollider>();
 		Gizmos.DrawCube(Vector3.zero, new Vector3(1,4,1));
 	}
 	

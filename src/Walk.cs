@@ -86,13 +86,6 @@ public class Walk : MotionBase
 	// Update is called once per frame
 	public override void MotionUpdate()
 	{		
-		Vector3 screen = Input.acceleration;
-		// This acceleration value is not used further down.
-		if (screen == Vector3.zero)
-		{
-			screen = Vector3.down;
-		}
-		
 		Vector3 direction = (finishPosition - startPosition).normalized;
 		
 		catTransform.position += speed * direction * Time.deltaTime;

@@ -15,7 +15,7 @@ public class Wave : MonoBehaviour {
 	{
 		float rand=Random.value;
 		var trans=transform;
-		trans.Rotate(Vector3.up*(float)Random.Range(0,360));
+		trans.Rotate(Vector3.up*Random.Range(0,360));
 		while(true)
 		{
 			// Bobs ±0.15 around the start position and turns 90°/s from a random heading. The rand
