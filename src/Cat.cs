@@ -276,8 +276,8 @@ public class Cat : MonoBehaviour {
 
 		private void bounce(RaycastHit hit) {
 				// Knocks the cat back two units along the area's forward direction.
-				var dir = GetFloor(_transform.position - area.forward * 2);
-				CurrentMotion = CreateMotion("Bounce", dir, area.transform.rotation, 0);
+				var target = GetFloor(_transform.position - area.forward * 2);
+				CurrentMotion = CreateMotion("Bounce", target, area.transform.rotation, 0);
 				CurrentMotion.canJump = false;
 				if (!helmet.active) {
 						Messenger<Cat>.Invoke("CatHitch", this);
@@ -781,7 +781,7 @@ public class Cat : MonoBehaviour {
 		}
 
 		void dropRocket() {
-				var fakeHelm = (Rigidbody)Instantiate(rocketSource, rocket.transform.position, rocket.transform.rotation);
-				Destroy(fakeHelm.gameObject, 5);
+				var fakeRocket = (Rigidbody)Instantiate(rocketSource, rocket.transform.position, rocket.transform.rotation);
+				Destroy(fakeRocket.gameObject, 5);
 		}
 }

@@ -20,7 +20,7 @@ public class Land : MonoBehaviour {
 	public float landSize = 6;	
 
 	/// <summary>
-	/// This queue is not read in the code shown.
+	/// This queue is not read.
 	/// </summary>
 	private Queue<GameObject> pull = new Queue<GameObject>(10); 
 	private List<Transform> tiles = new List<Transform>();

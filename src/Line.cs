@@ -128,11 +128,11 @@ public class Line : MotionBase
 		
 		userForse = Mathf.Clamp(userForse, -1.2f, 1.2f);
 		
-		float tilt01 = tilt * 90f;
+		float tiltDegrees = tilt * 90f;
 		
 		// Gravity term: tilt 1 maps to 90 degrees, giving a pull of 1 that grows as the cat leans
 		// further.
-		float gforse = Mathf.Sin(tilt01 * Mathf.Deg2Rad);
+		float gforse = Mathf.Sin(tiltDegrees * Mathf.Deg2Rad);
 		
 		
 		float resultForse = randomForse;

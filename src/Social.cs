@@ -447,26 +447,26 @@ public class Social : MonoBehaviour
 				if (datas!=null)
 				{
 
-					var achivess=new List<AchievementInfo>(30);
+					var achives=new List<AchievementInfo>(30);
 					foreach(Hashtable data in datas)
 					{
-						AchievementInfo achivements=new AchievementInfo();
-						achivements.url=data["url"].ToString();
-						achivements.description=data["description"].ToString();
-						achivements.id=data["id"].ToString();
-						achivements.title=data["title"].ToString();
+						AchievementInfo achive=new AchievementInfo();
+						achive.url=data["url"].ToString();
+						achive.description=data["description"].ToString();
+						achive.id=data["id"].ToString();
+						achive.title=data["title"].ToString();
 						var images=data["image"] as ArrayList;
 						if (images!=null && images.Count>0)
 						{
 							var image=images[0] as Hashtable;
 							if (image != null)
-								achivements.imageUrl=image["url"].ToString();
+								achive.imageUrl=image["url"].ToString();
 						}
-						achivess.Add(achivements);
+						achives.Add(achive);
 					}
 
 					if (complete!=null)
-						complete(achivess.ToArray());
+						complete(achives.ToArray());
 				}
 			}
 		});
